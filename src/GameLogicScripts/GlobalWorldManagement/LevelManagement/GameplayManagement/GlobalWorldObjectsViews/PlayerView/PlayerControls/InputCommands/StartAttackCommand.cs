@@ -1,0 +1,15 @@
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+
+namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerControls.InputCommands
+{
+	/// <summary>
+	/// Paired with StopAttackCommand.
+	/// </summary>
+	public class StartAttackCommand : BaseCommand
+	{
+		public override void Run(object data = null)
+		{
+            EventBus.Instance.Publish(Topic.PlayerEvents, new BaseEventBusMessage(Topic.PlayerEvents, "StartAttack"));
+		}
+	}
+}

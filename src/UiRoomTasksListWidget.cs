@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state and does nothing in Start or Update.
+/// </summary>
+public class UiRoomTasksListWidget : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
