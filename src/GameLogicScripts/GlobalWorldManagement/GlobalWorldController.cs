@@ -1,7 +1,6 @@
 using System;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
-using CoreScripts.DataManagement.GameUtilitiesManagement.Singeltons;
 using CoreScripts.DisplayManagement.UiManagement;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities;
@@ -10,9 +9,6 @@ using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalP
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.ItemManagement.ItemObjectManagement;
-using GameLogicScripts.GlobalWorldManagement.UiManagement.UiScenes;
-using GameLogicScripts.SystemScripts.GameStateManagement;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

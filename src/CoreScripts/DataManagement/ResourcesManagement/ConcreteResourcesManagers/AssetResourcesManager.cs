@@ -137,7 +137,7 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
         /// Position and rotation snap to the parent's origin, but the prefab's own local scale
         /// survives the reparenting.
         /// </summary>
-        public static GameObject InstantiateFromReferenceScaleSaving(string prefabName, GameObject parent)
+        public static GameObject InstantiateFromReferenceScaleSaving(string prefabName, GameObject parent = null)
         {
             if (Paths.ContainsKey(prefabName))
             {
@@ -268,7 +268,7 @@ namespace CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManage
         /// The transform is reset after parenting so the object sits at the parent's origin with
         /// unit scale; with a null parent these are world values.
         /// </summary>
-        public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent)
+        public static GameObject CreateEmptyGameObject(string nameOfGameObject, Transform parent = null)
         {
             var newGo = new GameObject();
             if (!string.IsNullOrEmpty(nameOfGameObject))

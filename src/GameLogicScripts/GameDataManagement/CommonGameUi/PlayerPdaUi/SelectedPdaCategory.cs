@@ -1,4 +1,5 @@
 namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi {
+	public partial class UiPlayerPdaPanel {
 	/// <summary>
 	/// ItemsShop is 0, so it is the default category value.
 	/// </summary>
@@ -10,4 +11,5 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi {
         Property ,
         Work
     }
+	}
 }

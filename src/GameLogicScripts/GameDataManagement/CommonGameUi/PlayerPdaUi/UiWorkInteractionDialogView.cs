@@ -68,7 +68,7 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi
 		{
 			this.DisableAllWidgets();
 			// Any type other than WorkOk or MoneyRequirement leaves both sections hidden.
-			if (dialogType != WorkInteractionDialogType.WorkOk)
+			if (dialogType != WorkInteractionDialogType.Ok)
 			{
 				if (dialogType == WorkInteractionDialogType.MoneyRequirement)
 				{

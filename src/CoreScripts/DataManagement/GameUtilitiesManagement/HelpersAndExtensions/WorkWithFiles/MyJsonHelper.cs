@@ -3,7 +3,7 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
     using System.Collections.Generic;
     using UnityEngine;
 
-    public class MyJsonHelper
+    public static class MyJsonHelper
     {
         public static JSONObject GetJsonObjField(JSONObject jsonObj, string field)
         {
@@ -15,7 +15,7 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
             return jsonObj.HasField(field) && !jsonObj[field].IsNull;
         }
 
-        public static int GetIntField(JSONObject jsonObj, string field, int defaultValue = 0)
+        public static int GetIntField(this JSONObject jsonObj, string field, int defaultValue = 0)
         {
             return jsonObj.HasField(field) ? (int) jsonObj[field].n : defaultValue;
         }
@@ -25,17 +25,17 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
             return jsonObj.HasField(field) ? jsonObj[field].i : defaultValue;
         }
 
-        public static float GetFloatField(JSONObject jsonObj, string field, float defaultValue = 0)
+        public static float GetFloatField(this JSONObject jsonObj, string field, float defaultValue = 0)
         {
             return jsonObj.HasField(field) ? jsonObj[field].n : defaultValue;
         }
 
-        public static bool GetBoolField(JSONObject jsonObj, string field, bool defaultValue = false)
+        public static bool GetBoolField(this JSONObject jsonObj, string field, bool defaultValue = false)
         {
             return jsonObj.HasField(field) ? jsonObj[field].b : defaultValue;
         }
 
-        public static string GetStringField(JSONObject jsonObj, string field, string defaultValue = "")
+        public static string GetStringField(this JSONObject jsonObj, string field, string defaultValue = "")
         {
             return jsonObj.HasField(field) ? jsonObj[field].str : defaultValue;
         }
@@ -56,7 +56,7 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
             return result;
         }
 
-        public static Vector3 GetVector3Field(JSONObject jsonObj, string field)
+        public static Vector3 GetVector3Field(this JSONObject jsonObj, string field)
         {
             var v3List = GetListFloatField(jsonObj, field);
             return v3List.Count > 0 ? new Vector3(v3List[0], v3List[1], v3List[2]) : Vector3.zero;
@@ -410,7 +410,7 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
             jsonObj.AddField(fieldName, stringList);
         }
 
-        public static void AddVector3(JSONObject jsonObj, Vector3 inputVector3, string fieldName)
+        public static void AddVector3(this JSONObject jsonObj, Vector3 inputVector3, string fieldName)
         {
             JSONObject v3List = new JSONObject(JSONObject.Type.ARRAY);
 

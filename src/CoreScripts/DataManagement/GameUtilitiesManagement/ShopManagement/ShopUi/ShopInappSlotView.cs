@@ -1,15 +1,10 @@
-using CoreScripts.DisplayManagement.UiManagement.MainUi;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using CoreScripts.DataManagement.ResourcesManagement.ConstantsManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.ConcreteItemBaseProperties;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;
-using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers.GameContentManagement;
-using GameLogicScripts.GameDataManagement.ResourcesManagers.ConcreteResourcesManagers;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.MessegesModelManagement.PlayerMesseges;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using UnityEngine;
 using UnityEngine.Purchasing;

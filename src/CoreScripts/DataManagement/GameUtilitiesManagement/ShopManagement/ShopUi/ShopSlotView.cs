@@ -1,7 +1,4 @@
-using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers.GameContentManagement;
-using CoreScripts.DisplayManagement.UiManagement.MainUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
-using GameLogicScripts.GameDataManagement.ResourcesManagers.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.ConcreteItemBaseProperties;
 using UnityEngine;

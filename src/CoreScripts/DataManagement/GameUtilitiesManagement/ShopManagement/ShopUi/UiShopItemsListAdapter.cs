@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.MessegesModelManagement.PlayerMesseges;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameLogicScripts.GameDataManagement.CommonVariables;
 using UnityEngine;
 
 namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi

@@ -46,7 +46,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             // uses the current quest's templates, and any other type leaves rooms with defaults
             // only.
             var playerLocationManager = GlobalWorldController.Instance.EntityManager.PlayerController.CurrentLocationManager;
-            if (playerLocationManager.CurrentLocationType == LocationType.Home)
+            if (playerLocationManager.CurrentLocationType == LocationType.RealtyHouse)
             {
 				var currentHouse = playerLocationManager.PlayerRealtyController.GetCurrentPlayerHouse().GetTemplate();
 				foreach (var roomTemplate in currentHouse.RoomTemplates)

@@ -1,4 +1,3 @@
-using CoreScripts.PhysicsManagement;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects

@@ -18,7 +18,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
             int spriteHeight = _moneyIcon.height;
             _moneyIcon.spriteName = "dollar_icon_flat";
             _moneyIcon.color = new Color(1, .85f, 0);
-            _moneyIcon.SetSpriteSizeByHeight(spriteHeight, spriteHeight);
+            GameHelper.SetSpriteSizeByHeight(_moneyIcon, spriteHeight, spriteHeight);
 
             _moneyAmountLabel.text = HardCurrency.Instance.GetTotalMoneyAmount().ToString();
 

@@ -1,5 +1,3 @@
-using CoreScripts.CommonUtils.AssetsManagement;
-using CoreScripts.DataManagement.GameUtilitiesManagement.GlobalTimeProvider;
 using CoreScripts.DisplayManagement;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using UnityEngine;

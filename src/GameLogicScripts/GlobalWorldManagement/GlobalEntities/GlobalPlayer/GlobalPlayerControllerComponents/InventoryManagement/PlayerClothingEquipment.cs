@@ -3,7 +3,6 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewE
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.InventoryManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemCategories;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalMapPlaceManagement;
 using UnityEngine;

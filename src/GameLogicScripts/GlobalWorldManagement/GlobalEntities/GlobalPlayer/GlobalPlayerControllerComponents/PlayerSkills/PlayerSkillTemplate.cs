@@ -1,4 +1,3 @@
-using CoreScripts.DataManagement.GameUtilitiesManagement.Debug;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.ModelViewEvent;
-using CoreScripts.DataManagement.GameUtilitiesManagement.MyLogger;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuestsManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerViewComponents;
@@ -146,7 +145,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		public void LockMovement(bool enableLock)
 		{
 			// The movement state is either Anchored when locked or None when unlocked.
-			PlayerMovementController.LockState = enableLock ? PlayerLockState.Anchored : PlayerLockState.None;
+			PlayerMovementController.LockState = enableLock ? PlayerLockState.LockMovement : PlayerLockState.NotLocked;
 		}
 		
 		public void PlaceOnDefaultPosition()

@@ -21,11 +21,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             {
                 // Looks the item up by its first name, which must match what GetSerializedJson
                 // writes.
-                Item = ItemBasePool.Instance.GetItem(GetStringField(saveData, "item_name"));
-                IsFree = GetBoolField(saveData, "is_free");
-                ParentRoomId = GetStringField(saveData, "parent_room_id");
-                Position = GetVector3Field(saveData, "position");
-                Rotation = GetVector3Field(saveData, "rotation");
+                Item = ItemBasePool.Instance.GetItem(saveData.GetStringField("item_name"));
+                IsFree = saveData.GetBoolField("is_free");
+                ParentRoomId = saveData.GetStringField("parent_room_id");
+                Position = saveData.GetVector3Field("position");
+                Rotation = saveData.GetVector3Field("rotation");
             }
         }
 
@@ -38,8 +38,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             jsonObject.AddField("item_name", Item.Names[0]);
             jsonObject.AddField("is_free", IsFree);
             jsonObject.AddField("parent_room_id", ParentRoomId);
-            AddVector3(jsonObject, Position, "position");
-            AddVector3(jsonObject, Rotation, "rotation");
+            jsonObject.AddVector3(Position, "position");
+            jsonObject.AddVector3(Rotation, "rotation");
 
             return jsonObject;
         }

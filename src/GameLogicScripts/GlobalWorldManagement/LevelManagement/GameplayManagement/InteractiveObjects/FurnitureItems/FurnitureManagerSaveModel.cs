@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameLogicScripts.GameDataManagement.DataModels;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems
 {

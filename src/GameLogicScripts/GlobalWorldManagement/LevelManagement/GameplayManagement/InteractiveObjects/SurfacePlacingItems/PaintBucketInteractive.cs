@@ -2,6 +2,7 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusCo
 using DG.Tweening;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
+using Interactive = GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.InteractionTypes;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using UnityEngine;
 

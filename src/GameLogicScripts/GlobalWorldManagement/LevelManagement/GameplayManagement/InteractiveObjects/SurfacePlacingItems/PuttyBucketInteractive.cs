@@ -1,6 +1,7 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
+using Interactive = GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.InteractionTypes;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using UnityEngine;
 

@@ -1,6 +1,7 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using GameLogicScripts.GameDataManagement.EventBusMessages;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
+using InteractionType = GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.InteractionTypes;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using UnityEngine;

@@ -1,6 +1,5 @@
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WallFurnitureItems
 {
-    using _Project.Scripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
     using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
     using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
     using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
@@ -12,7 +11,6 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
     using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement;
     using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
     using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
-    using GlobalWorld;
     using UnityEngine;
 
     /// <summary>

@@ -1,11 +1,9 @@
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive
 {
-    using _Project.Scripts.GlobalWorldManagement.GlobalEntities.CharacterAnimationSystem;
     using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
     using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
     using GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
     using GameLogicScripts.GameVisualManagement.Decals;
-    using GameLogicScripts.GlobalWorldManagement.GlobalEntities.Player.PlayerCharacterAnimationSystem;
     using UnityEngine;
 
     /// <summary>

@@ -1,11 +1,8 @@
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive
 {
-    using _Project.Scripts.GlobalWorldManagement.GlobalEntities.CharacterAnimationSystem;
-    using _Project.Scripts.GlobalWorldManagement.LevelManagement.DifficultySystem;
     using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
     using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
     using GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-    using GameLogicScripts.GlobalWorldManagement.GlobalEntities.Player.PlayerCharacterAnimationSystem;
     using UnityEngine;
 
     /// <summary>

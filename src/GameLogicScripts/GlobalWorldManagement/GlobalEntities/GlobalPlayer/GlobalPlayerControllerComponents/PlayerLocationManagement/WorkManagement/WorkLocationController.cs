@@ -1,6 +1,5 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
-using CoreScripts.DataManagement.GameUtilitiesManagement.MonoPool;
 using GameLogicScripts.GameDataManagement.TemplateSystem;
 using JetBrains.Annotations;
 using UnityEngine;

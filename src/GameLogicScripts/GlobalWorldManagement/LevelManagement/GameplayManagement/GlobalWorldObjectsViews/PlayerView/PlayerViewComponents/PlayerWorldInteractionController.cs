@@ -1,6 +1,5 @@
 using System;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
-using CoreScripts.DataManagement.GameUtilitiesManagement.MyLogger;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CommonInteractiveObjects;
 using UnityEngine;
 
@@ -31,7 +30,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		/// The default mask clears only bit 2, which is Unity's built-in Ignore Raycast layer. It
 		/// returns false with an empty hit when the camera is missing.
 		/// </summary>
-		public bool RaycastInCenterCameraIgnorePlayer(out RaycastHit hitInfo, float dist, int layerMask = ~(1 << 2), QueryTriggerInteraction triggerInteraction = QueryTriggerInteraction.UseGlobal)
+		public bool RaycastInCenterCameraIgnorePlayer(out RaycastHit hitInfo, float dist = 5f, int layerMask = ~(1 << 2), QueryTriggerInteraction triggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			var origCamera = _playerCameraFxController.PlayerCamera.GetCamera();
 			if (origCamera != null)

@@ -1,4 +1,3 @@
-using CoreScripts.DataManagement.GameUtilitiesManagement.MyLogger;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerViewComponents

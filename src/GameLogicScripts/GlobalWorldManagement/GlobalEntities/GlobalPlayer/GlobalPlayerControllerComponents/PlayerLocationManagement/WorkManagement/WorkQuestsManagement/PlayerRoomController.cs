@@ -1,4 +1,3 @@
-using CoreScripts.DataManagement.GameUtilitiesManagement.AnalyticsSystem;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuestsManagement.WorkQuestModels;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;

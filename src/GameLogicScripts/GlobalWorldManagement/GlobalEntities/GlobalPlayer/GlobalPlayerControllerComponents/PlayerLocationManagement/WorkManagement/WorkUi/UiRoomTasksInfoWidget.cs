@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CoreScripts.DataManagement.CommonDataWorkModule;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
@@ -103,10 +102,10 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
 
             Sequence seq = DOTween.Sequence();
 
-            seq.Add(_mainWidget.cachedTransform.DOScaleX(1, 0.2f));
-            seq.Add(DOTween.To(() => _fadeGroup.alpha, value => _fadeGroup.alpha = value, 1, 0.2f));
+            seq.Append(_mainWidget.cachedTransform.DOScaleX(1, 0.2f));
+            seq.Append(DOTween.To(() => _fadeGroup.alpha, value => _fadeGroup.alpha = value, 1, 0.2f));
 
-            seq.Add(_gridWidget.cachedTransform.DOScaleY(1, 0.2f));
+            seq.Append(_gridWidget.cachedTransform.DOScaleY(1, 0.2f));
 
             seq.Play();
         }

@@ -2,7 +2,7 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
+using static GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CeilingItems;
 
@@ -95,7 +95,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         /// </summary>
         protected override void OnActivate()
         {
-            UiEventsBroadcaster.Instance.Publish(UiEvents.UiEventType.UiModeChange,
+            UiEventsBroadcaster.Instance.Publish(UiEventType.UiModeChange,
                 new UiModeChangeMessage("PlayerControlsMode", PlayerControlsMode.ConstructionItem));
 
             EventBus.Instance.Subscribe(Topic.PlayerEvents, this);

@@ -2,7 +2,7 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusCo
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
+using static GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 
@@ -162,8 +162,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             public override void ReceiveNewEvent(string name, object data = null)
             {
-                // Only CanInteract gates use; no money is checked for this tool.
-                if (name == "StartUse" && _itemController._toolController.CanInteract)
+                // Any StartUse starts, as with the mop; no money is checked for this tool.
+                if (name == "StartUse")
                 {
                     GoTo(_itemController._actionState);
                 }

@@ -3,7 +3,7 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusCo
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
+using static GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers.ActionFSM.ItemControllerFsm;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using UnityEngine;
@@ -43,7 +43,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
       // The tool must be in hand before GoTo, because the idle and action states call
       // ToolController every update.
       this.SpawnToolInHand();
-      this.ActionFsm.GoTo((FSMState) this._enterState);
+      this.ActionFsm.GoTo((ItemControllerState) this._enterState);
     }
 
     protected override void OnDeactivate()
@@ -125,7 +125,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         // never skips past it.
         if ((double) this._animationTime > 0.0)
           return;
-        this.GoTo((FSMState) this._itemController._idleState);
+        this.GoTo((ItemControllerState) this._itemController._idleState);
       }
     }
 
@@ -147,7 +147,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         // otherwise StartUse is ignored.
         if (!(name == "StartUse") || !this._itemController.ToolController.CanInteract || !this._itemController.ToolController.IsEnoughMoney)
           return;
-        this.GoTo((FSMState) this._itemController._actionState);
+        this.GoTo((ItemControllerState) this._itemController._actionState);
       }
     }
 
@@ -182,7 +182,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
       {
         if (!(name == "StopUse"))
           return;
-        this.GoTo((FSMState) this._itemController._idleState);
+        this.GoTo((ItemControllerState) this._itemController._idleState);
       }
     }
   }

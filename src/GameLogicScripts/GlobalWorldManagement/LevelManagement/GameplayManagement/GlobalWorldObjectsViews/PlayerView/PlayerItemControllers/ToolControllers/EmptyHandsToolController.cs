@@ -1,6 +1,5 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.LevelControllers.PlayerControls;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers

@@ -1,7 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.SoundManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.LevelControllers.PlayerControls;
 using UnityEngine;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers

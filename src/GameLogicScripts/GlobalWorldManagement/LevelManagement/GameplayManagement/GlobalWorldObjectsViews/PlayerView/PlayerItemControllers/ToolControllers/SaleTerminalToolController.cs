@@ -3,7 +3,6 @@ using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.ObjectPooling;
-using CoreScripts.FactoriesDataManagement;
 using CoreScripts.SoundManagement;
 
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers

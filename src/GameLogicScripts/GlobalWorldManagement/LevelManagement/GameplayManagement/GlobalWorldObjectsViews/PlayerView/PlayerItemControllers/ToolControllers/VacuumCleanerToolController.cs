@@ -1,6 +1,6 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
-using GameLogicScripts.GameDataManagement.TemplateSystem.Items.PocketItemManagement.HandyTool;
+using InteractiveType = GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement.InteractionTypes;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using CoreScripts.Common.OtherUtilities;
-using CoreScripts.Common.StatesManagement;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.RealtyManagement;
 using UnityEngine;

@@ -1,10 +1,8 @@
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
-using CoreScripts.GameEventsLogger;
 using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuests;
 using System.Collections;
 using UnityEngine;
 

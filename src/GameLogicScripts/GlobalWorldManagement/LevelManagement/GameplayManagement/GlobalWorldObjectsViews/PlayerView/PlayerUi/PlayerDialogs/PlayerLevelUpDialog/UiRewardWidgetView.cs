@@ -1,4 +1,3 @@
-using CoreScripts.DataManagement.ConfigsManagement.ConfigsControllers.DataRewardsConfig;
 using CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.WidgetsUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;

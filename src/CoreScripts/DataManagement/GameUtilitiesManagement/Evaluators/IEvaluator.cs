@@ -1,0 +1,7 @@
+namespace CoreScripts.DataManagement.GameUtilitiesManagement.Evaluators
+{
+    public interface IEvaluator
+    {
+        float Evaluate(float x);
+    }
+}

@@ -1,0 +1,173 @@
+// Stand-in for Unity's Matrix4x4, used by the Transform and physics stand-ins.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A 4x4 matrix; field mRC is row R, column C. Points are columns: p' = M * p.</summary>
+    public struct Matrix4x4 : IEquatable<Matrix4x4>
+    {
+        public float m00, m01, m02, m03;
+        public float m10, m11, m12, m13;
+        public float m20, m21, m22, m23;
+        public float m30, m31, m32, m33;
+
+        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
+        {
+            m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
+            m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
+            m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
+            m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
+        }
+
+        public static Matrix4x4 zero => new Matrix4x4();
+
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
+
+        /// <summary>Element at <paramref name="row"/>, <paramref name="column"/>.</summary>
+        public float this[int row, int column]
+        {
+            get => this[row + column * 4];
+            set => this[row + column * 4] = value;
+        }
+
+        /// <summary>Element by column-major index, as Unity numbers them (0..3 is the first column).</summary>
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
+                    case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
+                    case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
+                    case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
+                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
+                    case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
+                    case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
+                    case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+        }
+
+        public Vector4 GetColumn(int index) =>
+            new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
+
+        public void SetColumn(int index, Vector4 column)
+        {
+            this[0, index] = column.x;
+            this[1, index] = column.y;
+            this[2, index] = column.z;
+            this[3, index] = column.w;
+        }
+
+        public Vector4 GetRow(int index) =>
+            new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
+
+        /// <summary>Translation, then rotation, then scale: M * p = pos + q * Scale(s, p).</summary>
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            var r = q * Vector3.right;
+            var u = q * Vector3.up;
+            var f = q * Vector3.forward;
+            return new Matrix4x4(r * s.x, u * s.y, f * s.z, new Vector4(pos.x, pos.y, pos.z, 1f));
+        }
+
+        /// <summary>The inverse, or the zero matrix when this one cannot be inverted.</summary>
+        public Matrix4x4 inverse
+        {
+            get
+            {
+                // Cofactor expansion over 2x2 sub-determinants.
+                float s0 = m00 * m11 - m10 * m01, s1 = m00 * m12 - m10 * m02, s2 = m00 * m13 - m10 * m03;
+                float s3 = m01 * m12 - m11 * m02, s4 = m01 * m13 - m11 * m03, s5 = m02 * m13 - m12 * m03;
+                float c5 = m22 * m33 - m32 * m23, c4 = m21 * m33 - m31 * m23, c3 = m21 * m32 - m31 * m22;
+                float c2 = m20 * m33 - m30 * m23, c1 = m20 * m32 - m30 * m22, c0 = m20 * m31 - m30 * m21;
+                float det = s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
+                if (Math.Abs(det) < 1e-30f)
+                {
+                    return zero;
+                }
+
+                float k = 1f / det;
+                return new Matrix4x4
+                {
+                    m00 = (m11 * c5 - m12 * c4 + m13 * c3) * k,
+                    m01 = (-m01 * c5 + m02 * c4 - m03 * c3) * k,
+                    m02 = (m31 * s5 - m32 * s4 + m33 * s3) * k,
+                    m03 = (-m21 * s5 + m22 * s4 - m23 * s3) * k,
+                    m10 = (-m10 * c5 + m12 * c2 - m13 * c1) * k,
+                    m11 = (m00 * c5 - m02 * c2 + m03 * c1) * k,
+                    m12 = (-m30 * s5 + m32 * s2 - m33 * s1) * k,
+                    m13 = (m20 * s5 - m22 * s2 + m23 * s1) * k,
+                    m20 = (m10 * c4 - m11 * c2 + m13 * c0) * k,
+                    m21 = (-m00 * c4 + m01 * c2 - m03 * c0) * k,
+                    m22 = (m30 * s4 - m31 * s2 + m33 * s0) * k,
+                    m23 = (-m20 * s4 + m21 * s2 - m23 * s0) * k,
+                    m30 = (-m10 * c3 + m11 * c1 - m12 * c0) * k,
+                    m31 = (m00 * c3 - m01 * c1 + m02 * c0) * k,
+                    m32 = (-m30 * s3 + m31 * s1 - m32 * s0) * k,
+                    m33 = (m20 * s3 - m21 * s1 + m22 * s0) * k,
+                };
+            }
+        }
+
+        /// <summary>Transforms a point, with the perspective divide.</summary>
+        public Vector3 MultiplyPoint(Vector3 p)
+        {
+            var v = MultiplyPoint3x4(p);
+            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+            return w == 0f || w == 1f ? v : v / w;
+        }
+
+        /// <summary>Transforms a point by the affine part only (rotation, scale, translation).</summary>
+        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
+            m00 * p.x + m01 * p.y + m02 * p.z + m03,
+            m10 * p.x + m11 * p.y + m12 * p.z + m13,
+            m20 * p.x + m21 * p.y + m22 * p.z + m23);
+
+        /// <summary>Transforms a direction: no translation.</summary>
+        public Vector3 MultiplyVector(Vector3 v) => new Vector3(
+            m00 * v.x + m01 * v.y + m02 * v.z,
+            m10 * v.x + m11 * v.y + m12 * v.z,
+            m20 * v.x + m21 * v.y + m22 * v.z);
+
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+        {
+            var r = new Matrix4x4();
+            for (int row = 0; row < 4; row++)
+            {
+                for (int col = 0; col < 4; col++)
+                {
+                    r[row, col] = a[row, 0] * b[0, col] + a[row, 1] * b[1, col] + a[row, 2] * b[2, col] + a[row, 3] * b[3, col];
+                }
+            }
+
+            return r;
+        }
+
+        public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
+            m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
+            m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
+            m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
+            m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
+
+        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.Equals(b);
+        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !a.Equals(b);
+
+        public bool Equals(Matrix4x4 other) =>
+            GetColumn(0).Equals(other.GetColumn(0)) && GetColumn(1).Equals(other.GetColumn(1)) &&
+            GetColumn(2).Equals(other.GetColumn(2)) && GetColumn(3).Equals(other.GetColumn(3));
+        public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
+        public override int GetHashCode() => HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3));
+        public override string ToString() =>
+            $"{GetRow(0)}\n{GetRow(1)}\n{GetRow(2)}\n{GetRow(3)}";
+    }
+}
