@@ -5,12 +5,28 @@ using CoreScripts.DataManagement.ResourcesManagement.ConcreteResourcesManagers;
 using GameLogicScripts.GlobalWorldManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
     public class WorldTests
     {
+        /// <summary>
+        /// A start where each location scene that loads holds a floor at height 0, as the
+        /// location's scene would (scene content is not written, so a loaded scene is empty).
+        /// </summary>
+        private static void StartWithFloors()
+        {
+            GameBoot.Start(0);
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                var floor = new GameObject("Floor");
+                floor.AddComponent<BoxCollider>().size = new Vector3(100f, 0.2f, 100f);
+                floor.transform.position = new Vector3(0f, -0.1f, 0f);
+            };
+        }
+
         /// <summary>
         /// Runs frames until the loader is gone, so the world and the player's level are in.
         /// </summary>
@@ -28,45 +44,51 @@ namespace Game.Tests
         public void NewGame_PlayerStandsAtStartInDefaultHouseWith300()
         {
             GameBoot.NewSaveFolder();
-            GameBoot.Start();
+            StartWithFloors();
             RunUntilLoaded();
+            EngineHost.RunFrames(30);
 
             var start = new JSONObject(ReferencesManager.Instance.GetReference(ReferencesNames.StartGameConfiguration))["player"]
                 .GetVector3Field("position");
             var player = GlobalWorldController.Instance.EntityManager.PlayerController;
-            var view = LevelManager.Instance.GameplayManager.Player.CachedTransform;
             Assert.Equal("default_player_house", player.CurrentLocation.Name);
             Assert.Equal("default_player_house", GlobalWorldController.Instance.GameLocationManager.CurrentLocation.Name);
-            Assert.Equal(new Vector2(start.x, start.z), new Vector2(view.position.x, view.position.z));
-            Assert.Equal(new Vector2(start.x, start.z), new Vector2(player.LocalPosition.x, player.LocalPosition.z));
+            Assert.Equal(start, LevelManager.Instance.GameplayManager.Player.CachedTransform.position);
+            Assert.Equal(start, player.LocalPosition);
             Assert.Equal(300, HardCurrency.Instance.GetTotalMoneyAmount());
             Assert.Equal("300", GameObject.Find("MoneyAmountLabel").GetComponent<UILabel>().text);
         }
 
+        /// <summary>
+        /// The saved pose is the player's until their level is in; the level then places them at
+        /// the location's respawn point.
+        /// </summary>
         [Fact]
         public void Continue_BringsBackLocationPositionAndMoney()
         {
             GameBoot.NewSaveFolder();
-            GameBoot.Start();
+            StartWithFloors();
             RunUntilLoaded();
             var player = GlobalWorldController.Instance.EntityManager.PlayerController;
             LevelManager.Instance.GameplayManager.Player.CachedTransform.position = new Vector3(5f, 1f, -4f);
             EngineHost.RunFrame();
-            var saved = player.LocalPosition;
+            Assert.Equal(new Vector3(5f, 1f, -4f), player.LocalPosition);
             HardCurrency.Instance.WriteMoney(275, 25);
             EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
 
             var before = GlobalWorldController.Instance;
-            GameBoot.Start(0);
+            StartWithFloors();
             while (ReferenceEquals(GlobalWorldController.Instance, before))
             {
                 EngineHost.RunFrame();
             }
             player = GlobalWorldController.Instance.EntityManager.PlayerController;
             Assert.Equal("default_player_house", player.CurrentLocation.Name);
-            Assert.Equal(saved, player.LocalPosition);
+            Assert.Equal(new Vector3(5f, 1f, -4f), player.LocalPosition);
             Assert.Equal(275, HardCurrency.Instance.GetTotalMoneyAmount());
+
             RunUntilLoaded();
+            Assert.Equal("default_player_house", GlobalWorldController.Instance.GameLocationManager.CurrentLocation.Name);
             Assert.Equal("275", GameObject.Find("MoneyAmountLabel").GetComponent<UILabel>().text);
         }
     }

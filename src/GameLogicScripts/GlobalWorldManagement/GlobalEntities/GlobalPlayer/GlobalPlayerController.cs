@@ -22,5 +22,10 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer
         {
             CurrentLocationManager.ManualUpdate(deltaTime);
         }
+
+        protected override void OnManualDestroy()
+        {
+            InventoryController.ManualDestroy();
+        }
     }
 }

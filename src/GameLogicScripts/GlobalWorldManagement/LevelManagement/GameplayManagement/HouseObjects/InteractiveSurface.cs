@@ -55,7 +55,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 		private float _timer;
 		private float _calculatedInteractTime;
 		private Color _targetColor;
-		private List<BrickHoleInteractive> _holes;
+		private List<BrickHoleInteractive> _holes = new List<BrickHoleInteractive>();
 		private ItemBase _toolItem;
 		/// <summary>
 		/// The item applied before holes appeared, so a save taken while holed stores the
@@ -315,13 +315,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
 		public void SetWallHoles(List<BrickHoleInteractive> newHoles)
 		{
-			_holes = newHoles;
-			if (_holes.Count > 0)
+			if (newHoles.Count > 0)
 			{
-				// A non-empty hole list switches the surface to the holed state; an empty list
-				// leaves the state unchanged.
+				// A non-empty hole list switches the surface to the holed state, clearing the old
+				// holes before the new ones are kept; an empty list leaves the state unchanged.
 				SetState(ItemBasePool.Instance.GetItem("with_holes_wall"), false);
 			}
+			_holes = newHoles;
 		}
 
 		public void SetState(ItemBase item, bool notifyOnChanged = false)
@@ -332,9 +332,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				item = ItemBasePool.Instance.GetItem("brick_wall");
 			}
 			var type = item.SurfaceProperties.SurfaceType;
-			if (type == SurfaceState.WithHoles)
+			if (type == SurfaceState.WithHoles && CurrentSurfaceState != SurfaceState.WithHoles)
 			{
-				// Remember the current finish before entering the holed state so it can be saved
+				// Remember the current finish on entering the holed state so it can be saved
 				// instead of the holes item.
 				_beforeWithHolesItem = AppliedItem;
 			}

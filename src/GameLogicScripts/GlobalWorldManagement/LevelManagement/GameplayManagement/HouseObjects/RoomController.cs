@@ -717,7 +717,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                     
                     transform.position = tile.Center;
                     transform.forward = -cellsGrid.GetYAxis();
-                    transform.Rotate(transform.forward, Random.Range(0, 360));
+                    // The spin is about the world normal: a world axis given in Space.Self tilts
+                    // the decal off the surface.
+                    transform.Rotate(transform.forward, Random.Range(0, 360), Space.World);
                     // The random scale runs from 0.8 to 1.25. The lower bound reuses the physics
                     // garbage density constant, which is 0.8.
                     transform.localScale = Vector3.one * Random.Range(MaxPhysicsGarbagePerSquare, 1.25f);

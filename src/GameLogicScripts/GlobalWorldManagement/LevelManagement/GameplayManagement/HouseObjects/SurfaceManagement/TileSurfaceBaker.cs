@@ -55,7 +55,10 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         public TileGrid BakeTilesWithBottomOffset(float bottomOffset, float topOffset, int raycastLayers = Physics.DefaultRaycastLayers) {
             _bottomOffset = bottomOffset;
             _offset = topOffset;
-            return BakeTiles(raycastLayers);
+            // Not through BakeTiles(int), which resets the bottom offset before the busy check.
+            GetGrid();
+            UpdateBusyData(raycastLayers);
+            return _grid;
         }
 
         public TileGrid GetGrid() {

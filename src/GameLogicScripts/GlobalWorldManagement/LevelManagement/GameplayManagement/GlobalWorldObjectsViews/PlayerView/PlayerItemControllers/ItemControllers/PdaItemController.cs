@@ -59,7 +59,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         /// <summary>
         /// LeavePad carries the inventory message to send ("SelectEmptyHands", "SelectShopItem")
         /// with its holder; ReactivatePdaUi rebuilds the panel so changed settings such as the
-        /// language show.
+        /// language show, back on the settings tab they were applied from.
         /// </summary>
         public void ReceiveMessage(BaseEventBusMessage baseMessage)
         {
@@ -72,6 +72,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             {
                 _pdaController.DestroyUi();
                 _pdaController.ActivateUi();
+                _pdaController.SwitchToSettingsTab();
             }
         }
     }
