@@ -209,8 +209,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
                 surfaceItemsComfort += roomController.GetSurfaceItemsComfort();
             }
 
-            // Surface comfort is averaged per room. With zero rooms this divides by zero.
-            surfaceItemsComfort /= houseRooms.Count;
+            // Surface comfort is averaged per room; a level without rooms adds none.
+            surfaceItemsComfort /= Mathf.Max(1, houseRooms.Count);
 
             var dirtAndGarbageCoefficient =
                 RealtyHouseInfoData.GetDirtAndGarbageCoefficient(finalDirtCount, finalGarbageCount);

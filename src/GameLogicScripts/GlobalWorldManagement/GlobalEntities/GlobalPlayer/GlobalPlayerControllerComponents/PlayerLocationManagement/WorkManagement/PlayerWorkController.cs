@@ -88,14 +88,14 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         }
 
         /// <summary>
-        /// Taking a new job removes the previous current job from the offers. The first job taken
-        /// is not removed here.
+        /// Ending the current job (for another or for none) removes it from the offers, matched by
+        /// template, since a job restored from the save is another object than its offer.
         /// </summary>
         public void SetCurrentWorkLocation(WorkLocationController workLocation)
         {
             if (_currentWorkLocation != null)
             {
-                _availableWorkLocations.Remove(_currentWorkLocation);
+                _availableWorkLocations.RemoveAll(offer => offer.GetTemplate() == _currentWorkLocation.GetTemplate());
                 
                 SetDirty(true);
             }

@@ -55,9 +55,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
         private void UpdateView()
         {
             _completedPercentLabel.text = $"{_currentProgress} / {_roomsList.Count}";
-            // The count is an int, so this shows the sprite as soon as at least one room is
-            // complete, not only when all are.
-            _completedSprite.enabled = _currentProgress > 0.99f;
+            // The sprite shows only when every room with tasks is complete.
+            _completedSprite.enabled = _roomsList.Count > 0 && _currentProgress == _roomsList.Count;
         }
 
         /// <summary>
