@@ -115,6 +115,7 @@ namespace UnityEngine
             Frame = 0;
             TimeNow = 0;
             Input.Clear();
+            Random.Reseed();
             Resources.ClearCache();
             PlayerPrefs.Unload();
             SceneManager.ResetState();

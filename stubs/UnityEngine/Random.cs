@@ -4,7 +4,10 @@ namespace UnityEngine
     /// <summary>Unity's random numbers: the int Range excludes its top, the float Range includes both ends.</summary>
     public static class Random
     {
-        private static readonly System.Random _random = new System.Random();
+        private static System.Random _random = new System.Random();
+
+        /// <summary>A fixed sequence from here on, so that every engine reset replays the same numbers.</summary>
+        internal static void Reseed() => _random = new System.Random(0);
 
         /// <summary>A number in 0..1.</summary>
         public static float value => (float)_random.NextDouble();

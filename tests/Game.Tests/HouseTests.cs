@@ -1,0 +1,495 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
+using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
+using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
+using CoreScripts.DataManagement.SaveLoadManagement;
+using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
+using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;
+using GameLogicScripts.GlobalWorldManagement;
+using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement;
+using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuestsManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects.SurfaceManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CeilingItems;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CommonInteractiveObjects.ConcreteInteractiveObjects;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.InteriorPlacerItems;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.SurfacePlacingItems;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WallFurnitureItems;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs inside a house. Each test boots the game as the host does; when a location's scene loads,
+    /// the builder below adds what that scene holds (a 4 x 4 room, 2.8 high, around the location's
+    /// respawn point, with walls, floor, ceiling, their bakers and two interior placers), and the test
+    /// drives the player with stand-in input: the look, the use key E, the HUD's messages.
+    /// </summary>
+    public class HouseTests
+    {
+        #region Location scenes
+
+        private const float Height = 2.8f;
+
+        private static GameplayManager Gameplay => LevelManager.Instance.GameplayManager;
+
+        /// <summary>Boots (or restarts) the game and waits until the player's location is in.</summary>
+        private static RoomController Boot(bool newSaveFolder = true)
+        {
+            if (newSaveFolder)
+            {
+                GameBoot.NewSaveFolder();
+            }
+            GameBoot.Start(0);
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (scene.name == "PlayerHouse")
+                    BuildRoom("living_room", new Vector3(0, 0, 1));
+                else if (scene.name == "OldFlat")
+                    BuildRoom("bedroom", new Vector3(-1, 0, 0));
+                else if (scene.name == "CarService")
+                    BuildRoom("garage", new Vector3(2, 0, 2));
+            };
+            return WaitForLevel();
+        }
+
+        private static RoomController WaitForLevel()
+        {
+            for (int frame = 0; frame < 300 && !(LevelManager.Instance != null && LevelManager.Instance.IsOnLocation()); frame++)
+                EngineHost.RunFrame();
+            // The loader hides after a second; the rooms report themselves initialized after two.
+            // P turns the keyboard controls on.
+            EngineHost.RunFrames(70);
+            Press(KeyCode.P);
+            return Gameplay.HouseManager.GetAllRooms().Single();
+        }
+
+        private static void BuildRoom(string id, Vector3 min)
+        {
+            var room = new GameObject(id).AddComponent<RoomController>();
+            room.UniqueId = id;
+            Vector3 x = Vector3.right * 2, y = Vector3.up * Height / 2, z = Vector3.forward * 2;
+            Vector3 middle = min + x + z, center = middle + y;
+            room.Walls = new List<WallController>
+            {
+                Surface<WallController>(room, id + "_wall_1", center + z, x, y, 0, BuildingPart.Wall),
+                Surface<WallController>(room, id + "_wall_2", center - z, y, x, 1, BuildingPart.Wall),
+                Surface<WallController>(room, id + "_wall_3", center + x, y, z, 3, BuildingPart.Wall),
+                Surface<WallController>(room, id + "_wall_4", center - x, z, y, 2, BuildingPart.Wall),
+            };
+            room.Floors = new List<FloorController> { Surface<FloorController>(room, id + "_floor", middle, x, z, 4, BuildingPart.Floor) };
+            room.Ceilings = new List<CeilingController> { Surface<CeilingController>(room, id + "_ceiling", middle + y * 2, z, x, 5, BuildingPart.Ceiling) };
+            // A door opening (1 wide, 2 high) in the south wall, which is solid only around it, and
+            // a window opening in the north wall.
+            Placer(room, id + "_door", "single_door", middle - z - x / 2, new Vector3(0, 1, 0), new Vector3(1, 2, 0.2f));
+            Solid(room.Walls[1].gameObject, min + new Vector3(1.5f, -0.1f, -0.1f), min + new Vector3(4.1f, Height + 0.1f, 0));
+            Solid(new GameObject(id + "_wall_2_left"), min + new Vector3(-0.1f, -0.1f, -0.1f), min + new Vector3(0.5f, Height + 0.1f, 0));
+            Solid(new GameObject(id + "_wall_2_top"), min + new Vector3(0.5f, 2, -0.1f), min + new Vector3(1.5f, Height + 0.1f, 0));
+            Placer(room, id + "_window", "small_window", middle + z, new Vector3(0, 1.5f, 0), new Vector3(0.7f, 0.9f, 0.2f));
+        }
+
+        /// <summary>
+        /// A surface quad facing Cross(v, u), with a box collider 0.1 thick behind it and a baker
+        /// casting its rays into it.
+        /// </summary>
+        private static T Surface<T>(RoomController room, string id, Vector3 center, Vector3 u, Vector3 v, int rayDirection, BuildingPart part)
+            where T : MonoBehaviour
+        {
+            var go = new GameObject(id);
+            go.transform.parent = room.transform;
+            var normal = Vector3.Cross(v, u).normalized;
+            var mesh = new Mesh { vertices = new[] { center - u - v, center - u + v, center + u + v, center + u - v } };
+            mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>();
+            var box = go.AddComponent<BoxCollider>();
+            box.center = center - normal * 0.05f;
+            box.size = Abs(u * 2 + u.normalized * 0.2f) + Abs(v * 2 + v.normalized * 0.2f) + Abs(normal) * 0.1f;
+            var baker = go.AddComponent<TileSurfaceBaker>();
+            Set(baker, "_bounds", new Bounds(center, Abs(u * 2) + Abs(v * 2) + Abs(normal) * 0.02f));
+            Set(baker, "_target", go.transform);
+            Set(baker, "_step", 0.25f);
+            Set(baker, "_offset", 0.25f);
+            Set(baker, "_raycastDirection", rayDirection);
+            go.AddComponent<InteractiveSurface>().BuildingPart = part;
+            var controller = go.AddComponent<T>();
+            Set(controller, "_interactiveSurface", go.GetComponent<InteractiveSurface>());
+            Set(controller, "UniqueId", id);
+            return controller;
+        }
+
+        private static void Placer(RoomController room, string id, string type, Vector3 position, Vector3 center, Vector3 size)
+        {
+            var go = new GameObject(id);
+            go.transform.parent = room.transform;
+            go.transform.position = position;
+            go.AddComponent<UniqueIdComponent>().UniqueId = id;
+            var trigger = go.AddComponent<BoxCollider>();
+            trigger.center = center;
+            trigger.size = size;
+            go.AddComponent<InteriorPlacer>().PlacerType = type;
+        }
+
+        private static void Solid(GameObject go, Vector3 from, Vector3 to)
+        {
+            var box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+            box.center = go.transform.InverseTransformPoint((from + to) / 2);
+            box.size = to - from;
+        }
+
+        private static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
+
+        /// <summary>Sets a field as the scene file would (the editor's serialized values).</summary>
+        private static void Set(object target, string name, object value)
+        {
+            var field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            field.SetValue(target, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, value) : value);
+        }
+
+        #endregion
+
+        #region Stand-in input
+
+        /// <summary>Stands the player at feet and turns the view to the point, as the look input would.</summary>
+        private static void LookAt(Vector3 feet, Vector3 point)
+        {
+            var player = Gameplay.Player;
+            player.transform.position = feet + Vector3.up;
+            var eye = player.PlayerMovementController.CameraPivot.position;
+            var to = point - eye;
+            player.PlayerMovementController.RotationHorizontal = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+            player.PlayerMovementController.RotationVertical = Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
+            EngineHost.RunFrames(20);
+        }
+
+        private static void Press(KeyCode key, int frames = 1)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.RunFrames(frames);
+            EngineHost.SetKey(key, false);
+            EngineHost.RunFrames(5);
+        }
+
+        private static void PressUse() => Press(KeyCode.E);
+
+        /// <summary>Takes the item in hands, as choosing it in the quick inventory does.</summary>
+        private static void TakeInHands(string item)
+        {
+            _inHands = item;
+            var holder = item == null ? ItemHolder.ItemHolderNull : new ItemHolder(ItemBasePool.Instance.GetItem(item), 1);
+            EventBus.Instance.Publish(Topic.ItemSlotSelected, new BaseEventBusMessage(Topic.ItemSlotSelected, "", new ItemHolderSlot(holder)));
+            EngineHost.RunFrames(5);
+        }
+
+        private static PlayerCurrentLocationManager Location =>
+            GlobalWorldController.Instance.EntityManager.PlayerController.CurrentLocationManager;
+
+        private static string _inHands;
+
+        /// <summary>The template of the item in hands; it shows white where the item fits and red where not.</summary>
+        private static T Template<T>() where T : ToolBaseController => Object.FindObjectsOfType<T>()
+            .Single(t => t.name.StartsWith(ItemBasePool.Instance.GetItem(_inHands).PrefabsProperties.TemplatePrefab));
+
+        private static Color TemplateColor(Component template) => template.GetComponent<MaterialLink>().GetInstanceMaterial().color;
+
+        /// <summary>Looks over the points in turn until the template in hands shows white.</summary>
+        private static T AimAtFreeSpot<T>(IEnumerable<Vector3> points) where T : ToolBaseController
+        {
+            foreach (var point in points)
+            {
+                LookAt(Feet(point), point);
+                if (TemplateColor(Template<T>()) == Color.white)
+                    return Template<T>();
+            }
+            throw new InvalidOperationException("no free spot for " + _inHands);
+        }
+
+        /// <summary>Where the player stands to look at a point: 1.2 from it, toward the room's middle.</summary>
+        private static Vector3 Feet(Vector3 point)
+        {
+            var middle = Gameplay.HouseManager.GetAllRooms().Single().Floors[0].GetComponent<BoxCollider>().bounds.center;
+            var away = new Vector3(middle.x - point.x, 0, middle.z - point.z);
+            return new Vector3(point.x, 0, point.z) + (away.magnitude < 0.1f ? Vector3.right : away.normalized) * 1.2f;
+        }
+
+        private static Bounds FloorBounds => Gameplay.HouseManager.GetAllRooms().Single().Floors[0].GetComponent<TileSurfaceBaker>().GetBounds();
+
+        /// <summary>Points 0.5 apart at height y over the room, margin in from its walls.</summary>
+        private static IEnumerable<Vector3> Grid(float y, float margin)
+        {
+            var bounds = FloorBounds;
+            for (var x = bounds.min.x + margin; x <= bounds.max.x - margin; x += 0.5f)
+                for (var z = bounds.min.z + margin; z <= bounds.max.z - margin; z += 0.5f)
+                    yield return new Vector3(x, y, z);
+        }
+
+        /// <summary>Points on the room's east and west walls, 1.6 high.</summary>
+        private static IEnumerable<Vector3> WallPoints() => Grid(1.6f, 0.5f)
+            .Select(p => new Vector3(p.x < FloorBounds.center.x ? FloorBounds.min.x : FloorBounds.max.x, p.y, p.z)).Distinct();
+
+        private static IEnumerable<Vector3> Around(Vector3 center, float radius) =>
+            Enumerable.Range(0, 12).Select(i => center + Quaternion.Euler(0, i * 30, 0) * Vector3.forward * radius);
+
+        /// <summary>Takes the item in hands, aims at a free spot and uses it; returns what it cost.</summary>
+        private static int PlaceFromHands<T>(string item, IEnumerable<Vector3> points) where T : ToolBaseController
+        {
+            int money = HardCurrency.Instance.GetMoneyAmount();
+            TakeInHands(item);
+            AimAtFreeSpot<T>(points);
+            PressUse();
+            return money - HardCurrency.Instance.GetMoneyAmount();
+        }
+
+        #endregion
+
+        [Fact]
+        public void RoomGeneration_TakesTheTemplateAndAReloadRestoresTheSameRoom()
+        {
+            var room = Boot();
+
+            // Surfaces, furniture, dirt, garbage and holes come from the starter house's template.
+            Assert.Equal(SurfaceState.WithHoles, room.Walls[0].InteractiveSurface.CurrentSurfaceState);
+            Assert.Equal("laminate_1", room.Floors[0].InteractiveSurface.AppliedItem.Names[0]);
+            var sofa = Assert.Single(Object.FindObjectsOfType<FurnitureItemPlacedController>());
+            Assert.Equal("sofa_1", sofa.MainItem.Names[0]);
+            Assert.Same(room, sofa.ParentRoomController);
+            Assert.InRange(sofa.transform.position.x, 0f, 4f);
+            Assert.InRange(sofa.transform.position.z, 1f, 5f);
+            Assert.InRange(room.GetDirtySpotsCountInThisRoom(), 1, 100);
+            Assert.InRange(room.GetGarbageCountInThisRoom(), 1, 100);
+            foreach (var dirt in Object.FindObjectsOfType<DirtySpotInteractive>())
+                Assert.NotEmpty(dirt.GetComponent<MeshFilter>().sharedMesh.triangles);
+            EngineHost.RunFrame();
+            Assert.Equal(room.GetWallHolesCounInThisRoom(), Object.FindObjectsOfType<BrickHoleInteractive>().Length);
+
+            EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
+            var saved = SaveLoadManager.Instance.SceneComponentSaver.GetGameLocationComponent(Gameplay.HouseManager);
+            var furniture = SaveLoadManager.Instance.SceneComponentSaver.GetGameLocationComponent(Gameplay.FurnitureItemsManager);
+
+            room = Boot(false);
+            AssertSameSave(furniture, Gameplay.FurnitureItemsManager.GetSaveData());
+            // A surface with no item is bare brick, and reloads as such.
+            AssertSameSave(saved.Replace("ItemBaseNull", "brick_wall"), Gameplay.HouseManager.GetSaveData());
+            Assert.Equal(room.GetWallHolesCounInThisRoom(), Object.FindObjectsOfType<BrickHoleInteractive>().Length);
+        }
+
+        /// <summary>The same save, its numbers equal to 0.001 (angles modulo 360).</summary>
+        private static void AssertSameSave(string expected, string actual)
+        {
+            var number = new Regex(@"-?\d+(\.\d+)?(E-?\d+)?");
+            Assert.Equal(number.Replace(expected, "#"), number.Replace(actual, "#"));
+            var a = number.Matches(expected).Select(m => double.Parse(m.Value, CultureInfo.InvariantCulture)).ToList();
+            var b = number.Matches(actual).Select(m => double.Parse(m.Value, CultureInfo.InvariantCulture)).ToList();
+            for (int i = 0; i < a.Count; i++)
+            {
+                var difference = Math.Abs(a[i] - b[i]) % 360;
+                Assert.True(Math.Min(difference, 360 - difference) < 0.001, $"{a[i]} != {b[i]}");
+            }
+        }
+
+        [Fact]
+        public void PlaceFromHands_FollowsTheAimFitsOrTurnsRedRotatesAndIsPaidForOrFreeForTheQuest()
+        {
+            var room = Boot();
+            HardCurrency.Instance.WriteMoney(5000, 0);
+
+            // A floor item follows the aim on a 0.05 grid, turns by button and by swipe, and is paid for.
+            TakeInHands("armchair_1");
+            var armchair = AimAtFreeSpot<FurnitureItemTemplateController>(Grid(0, 0.6f));
+            var aimed = armchair.transform.position;
+            Assert.Equal(0f, (float)Math.Abs(aimed.x * 20 - Math.Round(aimed.x * 20)), 3);
+            UiEventsBroadcaster.Instance.Publish(UiEventType.UiButtonClicked, new UiEventBase(UiEventType.UiButtonClicked, "RotateToRightButtonClicked"));
+            UiEventsBroadcaster.Instance.Publish(UiEventType.UiTouchWidgetDrag, new UiEventBase(UiEventType.UiTouchWidgetDrag, "RotateItemTemplateByAngle", 30f));
+            EngineHost.RunFrames(2);
+            Assert.Equal(120f, armchair.transform.eulerAngles.y, 2);
+            PressUse();
+            var placed = Object.FindObjectsOfType<FurnitureItemPlacedController>().Single(f => f.MainItem.Names[0] == "armchair_1");
+            Assert.Equal(aimed, placed.transform.position);
+            Assert.Equal(120f, placed.transform.eulerAngles.y, 2);
+            Assert.Same(room, placed.ParentRoomController);
+            Assert.Equal(5000 - 150, HardCurrency.Instance.GetMoneyAmount());
+            // On the item just placed the template no longer fits; off the floor neither.
+            EngineHost.RunFrames(5);
+            Assert.Equal(Color.red, TemplateColor(armchair));
+
+            // Wall, ceiling and surface items.
+            Assert.Equal(60, PlaceFromHands<WallFurnitureItemTemplateController>("painting_1", WallPoints()));
+            Assert.Same(room, Assert.Single(Object.FindObjectsOfType<WallFurnitureItemPlacedController>()).ParentRoomController);
+            Assert.Equal(80, PlaceFromHands<CeilingItemTemplateController>("ceiling_lamp_1", Grid(Height, 0.4f)));
+            Assert.Same(room, Assert.Single(Object.FindObjectsOfType<CeilingItemPlacedController>()).ParentRoomController);
+            Assert.Equal(40, PlaceFromHands<SurfacePlacingItemTemplateController>("vase_1", Grid(0, 0.3f)));
+            Assert.Same(room, Assert.Single(Object.FindObjectsOfType<SurfacePlacingItemPlacedController>()).ParentRoomController);
+
+            // The managers save them.
+            EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
+            var saver = SaveLoadManager.Instance.SceneComponentSaver;
+            Assert.Contains("armchair_1", saver.GetGameLocationComponent(Gameplay.FurnitureItemsManager));
+            Assert.Contains("painting_1", saver.GetGameLocationComponent(Gameplay.WallFurnitureItemsManager));
+            Assert.Contains("ceiling_lamp_1", saver.GetGameLocationComponent(Gameplay.CeilingItemsManager));
+            Assert.Contains("vase_1", saver.GetGameLocationComponent(Gameplay.SurfacePlacingItemsManager));
+
+            // At work, the item the quest needs is free, and its place-item task counts it.
+            Location.PlayerWorkController.GetAvailableWorkLocations().First().GoToWorkLocation();
+            room = WaitForLevel();
+            var task = Location.PlayerQuestManager.GetQuestRoomController(room.UniqueId).GetTasks()
+                .Single(t => t.TaskType == WorkQuestTaskType.PlaceItem);
+            var needed = task.RequiredItem;
+            Assert.False(task.IsCompleted);
+            Assert.Equal(0, needed.BaseProperties.ItemControllerType == "wall_furniture_item_controller"
+                ? PlaceFromHands<WallFurnitureItemTemplateController>(needed.Names[0], WallPoints())
+                : PlaceFromHands<FurnitureItemTemplateController>(needed.Names[0], Grid(0, 1.1f)));
+            Assert.True(task.IsCompleted);
+        }
+
+        [Fact]
+        public void FitDoorOrWindow_IntoAFreeInteriorPlacerOfItsType()
+        {
+            var room = Boot();
+            HardCurrency.Instance.WriteMoney(5000, 0);
+            var placers = room.GetComponentsInChildren<InteriorPlacer>();
+            var door = placers.Single(p => p.PlacerType == "single_door");
+            var window = placers.Single(p => p.PlacerType == "small_window");
+
+            // Only the free placer of the item's type opens; the template snaps onto it.
+            TakeInHands("single_door_7");
+            Assert.True(door.GetComponent<Collider>().enabled);
+            Assert.False(window.GetComponent<Collider>().enabled);
+            LookAt(new Vector3(2, 0, 4), window.transform.position + Vector3.up * 1.5f);
+            var template = Template<InteriorPlacerItemTemplateController>();
+            Assert.Equal(Color.red, TemplateColor(template));
+            PressUse();
+            Assert.True(window.IsFree());
+            LookAt(new Vector3(1, 0, 2.5f), door.transform.position + Vector3.up);
+            Assert.Equal(Color.white, TemplateColor(template));
+            Assert.Equal(door.transform.position, template.transform.position);
+            PressUse();
+
+            Assert.Equal("single_door_7", door.GetPlacedItem().Names[0]);
+            Assert.Equal(5000 - 120, HardCurrency.Instance.GetMoneyAmount());
+            Assert.False(door.GetComponent<Collider>().enabled);
+            Assert.NotNull(door.GetComponentInChildren<RotatingDoor>());
+            Assert.Contains("single_door_7", Gameplay.InteriorPlacerItemsManager.GetSaveData());
+
+            TakeInHands("single_window_1");
+            Assert.True(window.GetComponent<Collider>().enabled);
+            Assert.False(door.GetComponent<Collider>().enabled);
+        }
+
+        [Fact]
+        public void MovePlacedItem_HoldingUseWithBareHandsPicksItUpAndTheNextUsePutsItDown()
+        {
+            Boot();
+            var sofa = Object.FindObjectsOfType<FurnitureItemPlacedController>().Single();
+            var start = sofa.transform.position;
+            var middle = sofa.transform.TransformPoint(new Vector3(0, 0.4f, 0));
+
+            LookAt(Feet(middle), middle);
+            Press(KeyCode.E, 45);
+            _inHands = "sofa_1";
+            Assert.Equal(2, sofa.gameObject.layer);
+            Assert.Equal(1, sofa.InteractiveType);
+
+            var template = AimAtFreeSpot<FurnitureItemTemplateController>(Grid(0, 0.5f)
+                .Where(p => Vector3.Distance(p, new Vector3(start.x, 0, start.z)) > 1));
+            var target = template.transform.position;
+            PressUse();
+
+            Assert.Equal(target, sofa.transform.position);
+            Assert.Equal(0, sofa.gameObject.layer);
+            Assert.Equal(2, sofa.InteractiveType);
+            var saved = new JSONObject(Gameplay.FurnitureItemsManager.GetSaveData())["furniture_item_save_models"].list.Single();
+            Assert.Equal(new[] { target.x, target.y, target.z }, saved["position"].list.Select(n => n.n));
+        }
+
+        [Fact]
+        public void DoorsWindowsAndLights_AShortTapOnUseOpensClosesAndSwitches()
+        {
+            var room = Boot();
+            HardCurrency.Instance.WriteMoney(5000, 0);
+            var placers = room.GetComponentsInChildren<InteriorPlacer>();
+            placers.Single(p => p.PlacerType == "single_door").PlaceItemHere(ItemBasePool.Instance.GetItem("single_door_7"), false, true);
+            placers.Single(p => p.PlacerType == "small_window").PlaceItemHere(ItemBasePool.Instance.GetItem("single_window_1"), false, true);
+            PlaceFromHands<CeilingItemTemplateController>("ceiling_lamp_1", Grid(Height, 0.4f));
+            TakeInHands(null);
+
+            var door = Object.FindObjectOfType<RotatingDoor>().transform;
+            LookAt(new Vector3(1, 0, 2), door.TransformPoint(new Vector3(0.45f, 1, 0)));
+            PressUse();
+            EngineHost.RunFrames(20);
+            Assert.Equal(90f, Mathf.Abs(Mathf.DeltaAngle(0, door.localEulerAngles.y)), 1);
+            LookAt(new Vector3(1, 0, 2), door.TransformPoint(new Vector3(0.45f, 1, 0)));
+            PressUse();
+            EngineHost.RunFrames(20);
+            Assert.Equal(0f, Mathf.DeltaAngle(0, door.localEulerAngles.y), 1);
+
+            var window = Object.FindObjectOfType<VerticalOpenWindow>();
+            var sash = window.OpeningParts[0];
+            LookAt(new Vector3(2, 0, 4), window.transform.position);
+            PressUse();
+            EngineHost.RunFrames(30);
+            Assert.Equal(0.4f, sash.localPosition.y, 3);
+
+            var lamp = Object.FindObjectOfType<LightSource>();
+            var light = lamp.GetComponentInChildren<Light>();
+            var wasOn = light.enabled;
+            var under = new Vector3(lamp.transform.position.x, 0, lamp.transform.position.z);
+            foreach (var feet in Around(under, 0.5f).TakeWhile(_ => light.enabled == wasOn))
+            {
+                LookAt(feet, lamp.transform.position + Vector3.down * 0.15f);
+                PressUse();
+            }
+            Assert.NotEqual(wasOn, light.enabled);
+            PressUse();
+            Assert.Equal(wasOn, light.enabled);
+        }
+
+        [Fact]
+        public void HouseValue_ComfortFromItemsSurfacesAndDirtSetsTheSalePrice()
+        {
+            var room = Boot();
+            var info = Location.PlayerRealtyController.GetCurrentPlayerHouse().RealtyHouseInfoData;
+            // price range 1000..3000 over comfort -100..100
+            int Price(float comfort) => Mathf.CeilToInt(Mathf.Lerp(1000, 3000, (100 + comfort) / 200));
+
+            // As generated: all the dirt (worth -100), the surfaces' average and the sofa (2).
+            Assert.Equal(-100 + room.GetSurfaceItemsComfort() + 2, info.TotalComfort, 3);
+            Assert.Equal(300, info.ItemsPrice);
+            Assert.Equal(Price(info.TotalComfort), info.HousePrice);
+            Assert.Equal(info.HousePrice + info.ItemsPrice, info.CurrentCost);
+
+            // Cleaned up, as the mop and the vacuum cleaner do, and with an armchair more.
+            foreach (IBaseWorldInteractiveObject dirt in Object.FindObjectsOfType<DirtySpotInteractive>().Cast<IBaseWorldInteractiveObject>()
+                         .Concat(Object.FindObjectsOfType<GarbageInteractive>()))
+            {
+                dirt.StartInteract(1f, InteractionTypes.Dirty);
+                dirt.Interact(5f);
+                dirt.FinishInteract();
+            }
+            EngineHost.RunFrame();
+            Assert.Equal(0, room.GetDirtySpotsCountInThisRoom() + room.GetGarbageCountInThisRoom());
+            HardCurrency.Instance.WriteMoney(5000, 0);
+            PlaceFromHands<FurnitureItemTemplateController>("armchair_1", Grid(0, 0.6f));
+            Location.PlayerRealtyController.UpdateHouseDataFromLevel();
+
+            Assert.Equal(room.GetSurfaceItemsComfort() + 3, info.TotalComfort, 3);
+            Assert.Equal(450, info.ItemsPrice);
+            Assert.Equal(Price(info.TotalComfort), info.HousePrice);
+            Assert.Equal(info.HousePrice + info.ItemsPrice, info.CurrentCost);
+        }
+    }
+}
