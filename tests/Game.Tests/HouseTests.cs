@@ -2,24 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
-using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DataManagement.SaveLoadManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
-using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemHolderManagement;
-using GameLogicScripts.GlobalWorldManagement;
-using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement.WorkQuestsManagement;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects.SurfaceManagement;
-using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CeilingItems;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.CommonInteractiveObjects.ConcreteInteractiveObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
@@ -28,184 +20,33 @@ using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WallFurnitureItems;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.RoomBuilder;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs inside a house. Each test boots the game as the host does; when a location's scene loads,
-    /// the builder below adds what that scene holds (a 4 x 4 room, 2.8 high, around the location's
-    /// respawn point, with walls, floor, ceiling, their bakers and two interior placers), and the test
-    /// drives the player with stand-in input: the look, the use key E, the HUD's messages.
+    /// Jobs inside a house. Each test boots the game as the host does, with the rooms the location
+    /// scenes hold (RoomBuilder), and drives the player with stand-in input: the look, the use key E,
+    /// the item in hands and the HUD's messages.
     /// </summary>
     public class HouseTests
     {
-        #region Location scenes
+        #region Aiming with an item in hands
 
-        private const float Height = 2.8f;
+        private static string _inHands;
 
-        private static GameplayManager Gameplay => LevelManager.Instance.GameplayManager;
-
-        /// <summary>Boots (or restarts) the game and waits until the player's location is in.</summary>
-        private static RoomController Boot(bool newSaveFolder = true)
-        {
-            if (newSaveFolder)
-            {
-                GameBoot.NewSaveFolder();
-            }
-            GameBoot.Start(0);
-            SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                if (scene.name == "PlayerHouse")
-                    BuildRoom("living_room", new Vector3(0, 0, 1));
-                else if (scene.name == "OldFlat")
-                    BuildRoom("bedroom", new Vector3(-1, 0, 0));
-                else if (scene.name == "CarService")
-                    BuildRoom("garage", new Vector3(2, 0, 2));
-            };
-            return WaitForLevel();
-        }
-
-        private static RoomController WaitForLevel()
-        {
-            for (int frame = 0; frame < 300 && !(LevelManager.Instance != null && LevelManager.Instance.IsOnLocation()); frame++)
-                EngineHost.RunFrame();
-            // The loader hides after a second; the rooms report themselves initialized after two.
-            // P turns the keyboard controls on.
-            EngineHost.RunFrames(70);
-            Press(KeyCode.P);
-            return Gameplay.HouseManager.GetAllRooms().Single();
-        }
-
-        private static void BuildRoom(string id, Vector3 min)
-        {
-            var room = new GameObject(id).AddComponent<RoomController>();
-            room.UniqueId = id;
-            Vector3 x = Vector3.right * 2, y = Vector3.up * Height / 2, z = Vector3.forward * 2;
-            Vector3 middle = min + x + z, center = middle + y;
-            room.Walls = new List<WallController>
-            {
-                Surface<WallController>(room, id + "_wall_1", center + z, x, y, 0, BuildingPart.Wall),
-                Surface<WallController>(room, id + "_wall_2", center - z, y, x, 1, BuildingPart.Wall),
-                Surface<WallController>(room, id + "_wall_3", center + x, y, z, 3, BuildingPart.Wall),
-                Surface<WallController>(room, id + "_wall_4", center - x, z, y, 2, BuildingPart.Wall),
-            };
-            room.Floors = new List<FloorController> { Surface<FloorController>(room, id + "_floor", middle, x, z, 4, BuildingPart.Floor) };
-            room.Ceilings = new List<CeilingController> { Surface<CeilingController>(room, id + "_ceiling", middle + y * 2, z, x, 5, BuildingPart.Ceiling) };
-            // A door opening (1 wide, 2 high) in the south wall, which is solid only around it, and
-            // a window opening in the north wall.
-            Placer(room, id + "_door", "single_door", middle - z - x / 2, new Vector3(0, 1, 0), new Vector3(1, 2, 0.2f));
-            Solid(room.Walls[1].gameObject, min + new Vector3(1.5f, -0.1f, -0.1f), min + new Vector3(4.1f, Height + 0.1f, 0));
-            Solid(new GameObject(id + "_wall_2_left"), min + new Vector3(-0.1f, -0.1f, -0.1f), min + new Vector3(0.5f, Height + 0.1f, 0));
-            Solid(new GameObject(id + "_wall_2_top"), min + new Vector3(0.5f, 2, -0.1f), min + new Vector3(1.5f, Height + 0.1f, 0));
-            Placer(room, id + "_window", "small_window", middle + z, new Vector3(0, 1.5f, 0), new Vector3(0.7f, 0.9f, 0.2f));
-        }
-
-        /// <summary>
-        /// A surface quad facing Cross(v, u), with a box collider 0.1 thick behind it and a baker
-        /// casting its rays into it.
-        /// </summary>
-        private static T Surface<T>(RoomController room, string id, Vector3 center, Vector3 u, Vector3 v, int rayDirection, BuildingPart part)
-            where T : MonoBehaviour
-        {
-            var go = new GameObject(id);
-            go.transform.parent = room.transform;
-            var normal = Vector3.Cross(v, u).normalized;
-            var mesh = new Mesh { vertices = new[] { center - u - v, center - u + v, center + u + v, center + u - v } };
-            mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
-            go.AddComponent<MeshFilter>().sharedMesh = mesh;
-            go.AddComponent<MeshRenderer>();
-            var box = go.AddComponent<BoxCollider>();
-            box.center = center - normal * 0.05f;
-            box.size = Abs(u * 2 + u.normalized * 0.2f) + Abs(v * 2 + v.normalized * 0.2f) + Abs(normal) * 0.1f;
-            var baker = go.AddComponent<TileSurfaceBaker>();
-            Set(baker, "_bounds", new Bounds(center, Abs(u * 2) + Abs(v * 2) + Abs(normal) * 0.02f));
-            Set(baker, "_target", go.transform);
-            Set(baker, "_step", 0.25f);
-            Set(baker, "_offset", 0.25f);
-            Set(baker, "_raycastDirection", rayDirection);
-            go.AddComponent<InteractiveSurface>().BuildingPart = part;
-            var controller = go.AddComponent<T>();
-            Set(controller, "_interactiveSurface", go.GetComponent<InteractiveSurface>());
-            Set(controller, "UniqueId", id);
-            return controller;
-        }
-
-        private static void Placer(RoomController room, string id, string type, Vector3 position, Vector3 center, Vector3 size)
-        {
-            var go = new GameObject(id);
-            go.transform.parent = room.transform;
-            go.transform.position = position;
-            go.AddComponent<UniqueIdComponent>().UniqueId = id;
-            var trigger = go.AddComponent<BoxCollider>();
-            trigger.center = center;
-            trigger.size = size;
-            go.AddComponent<InteriorPlacer>().PlacerType = type;
-        }
-
-        private static void Solid(GameObject go, Vector3 from, Vector3 to)
-        {
-            var box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
-            box.center = go.transform.InverseTransformPoint((from + to) / 2);
-            box.size = to - from;
-        }
-
-        private static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
-
-        /// <summary>Sets a field as the scene file would (the editor's serialized values).</summary>
-        private static void Set(object target, string name, object value)
-        {
-            var field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            field.SetValue(target, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, value) : value);
-        }
-
-        #endregion
-
-        #region Stand-in input
-
-        /// <summary>Stands the player at feet and turns the view to the point, as the look input would.</summary>
-        private static void LookAt(Vector3 feet, Vector3 point)
-        {
-            var player = Gameplay.Player;
-            player.transform.position = feet + Vector3.up;
-            var eye = player.PlayerMovementController.CameraPivot.position;
-            var to = point - eye;
-            player.PlayerMovementController.RotationHorizontal = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
-            player.PlayerMovementController.RotationVertical = Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
-            EngineHost.RunFrames(20);
-        }
-
-        private static void Press(KeyCode key, int frames = 1)
-        {
-            EngineHost.SetKey(key, true);
-            EngineHost.RunFrames(frames);
-            EngineHost.SetKey(key, false);
-            EngineHost.RunFrames(5);
-        }
-
-        private static void PressUse() => Press(KeyCode.E);
-
-        /// <summary>Takes the item in hands, as choosing it in the quick inventory does.</summary>
+        /// <summary>Takes the item in hands (RoomBuilder) and remembers it.</summary>
         private static void TakeInHands(string item)
         {
             _inHands = item;
-            var holder = item == null ? ItemHolder.ItemHolderNull : new ItemHolder(ItemBasePool.Instance.GetItem(item), 1);
-            EventBus.Instance.Publish(Topic.ItemSlotSelected, new BaseEventBusMessage(Topic.ItemSlotSelected, "", new ItemHolderSlot(holder)));
-            EngineHost.RunFrames(5);
+            RoomBuilder.TakeInHands(item);
         }
-
-        private static PlayerCurrentLocationManager Location =>
-            GlobalWorldController.Instance.EntityManager.PlayerController.CurrentLocationManager;
-
-        private static string _inHands;
 
         /// <summary>The template of the item in hands; it shows white where the item fits and red where not.</summary>
         private static T Template<T>() where T : ToolBaseController => Object.FindObjectsOfType<T>()
             .Single(t => t.name.StartsWith(ItemBasePool.Instance.GetItem(_inHands).PrefabsProperties.TemplatePrefab));
-
-        private static Color TemplateColor(Component template) => template.GetComponent<MaterialLink>().GetInstanceMaterial().color;
 
         /// <summary>Looks over the points in turn until the template in hands shows white.</summary>
         private static T AimAtFreeSpot<T>(IEnumerable<Vector3> points) where T : ToolBaseController
@@ -241,9 +82,6 @@ namespace Game.Tests
         /// <summary>Points on the room's east and west walls, 1.6 high.</summary>
         private static IEnumerable<Vector3> WallPoints() => Grid(1.6f, 0.5f)
             .Select(p => new Vector3(p.x < FloorBounds.center.x ? FloorBounds.min.x : FloorBounds.max.x, p.y, p.z)).Distinct();
-
-        private static IEnumerable<Vector3> Around(Vector3 center, float radius) =>
-            Enumerable.Range(0, 12).Select(i => center + Quaternion.Euler(0, i * 30, 0) * Vector3.forward * radius);
 
         /// <summary>Takes the item in hands, aims at a free spot and uses it; returns what it cost.</summary>
         private static int PlaceFromHands<T>(string item, IEnumerable<Vector3> points) where T : ToolBaseController
@@ -323,7 +161,7 @@ namespace Game.Tests
             Assert.Equal(120f, placed.transform.eulerAngles.y, 2);
             Assert.Same(room, placed.ParentRoomController);
             Assert.Equal(5000 - 150, HardCurrency.Instance.GetMoneyAmount());
-            // On the item just placed the template no longer fits; off the floor neither.
+            // On the item just placed the template no longer fits.
             EngineHost.RunFrames(5);
             Assert.Equal(Color.red, TemplateColor(armchair));
 
@@ -399,7 +237,7 @@ namespace Game.Tests
             var middle = sofa.transform.TransformPoint(new Vector3(0, 0.4f, 0));
 
             LookAt(Feet(middle), middle);
-            Press(KeyCode.E, 45);
+            PressUse(45);
             _inHands = "sofa_1";
             Assert.Equal(2, sofa.gameObject.layer);
             Assert.Equal(1, sofa.InteractiveType);
