@@ -98,6 +98,11 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool held) => Input.SetHeld(key, held);
 
         /// <summary>
+        /// Moves the pointer (the mouse, or the finger that Mouse0 holds down) to a screen point.
+        /// </summary>
+        public static void SetPointer(Vector2 screenPosition) => Input.mousePosition = screenPosition;
+
+        /// <summary>
         /// Restart: destroys every object (kept ones too) with OnDisable/OnDestroy, and clears input,
         /// time, coroutines and the cached Resources and PlayerPrefs.
         /// </summary>

@@ -26,7 +26,8 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        public static Vector3 mousePosition => Vector3.zero;
+        /// <summary>The pointer in screen pixels, as the host last set it.</summary>
+        public static Vector3 mousePosition { get; internal set; }
 
         internal static void SetHeld(KeyCode key, bool held)
         {
@@ -44,6 +45,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
+            mousePosition = Vector3.zero;
             _held.Clear();
             _thisFrame = new HashSet<KeyCode>();
             _lastFrame = new HashSet<KeyCode>();

@@ -144,7 +144,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
 		public void LockMovement(bool enableLock)
 		{
-			// The movement state is either Anchored when locked or None when unlocked.
+			// The movement state is either LockMovement when locked or NotLocked when unlocked.
 			PlayerMovementController.LockState = enableLock ? PlayerLockState.LockMovement : PlayerLockState.NotLocked;
 		}
 		

@@ -9,8 +9,8 @@ using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.
 namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ItemControllers
 {
     /// <summary>
-    /// Item controller for the sale terminal: after the enter delay the terminal shows the price of
-    /// what is in sight, and each use sells it.
+    /// Item controller for the sale terminal: enter, idle and action states drive the hand
+    /// animation; the terminal shows the price of what is in sight, and each use sells it.
     /// </summary>
     public class SaleTerminalItemController : BaseItemController, ISubscriber
     {
@@ -18,6 +18,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         private BaseSaleTerminalState _enterState;
         private BaseSaleTerminalState _idleState;
+        private BaseSaleTerminalState _actionState;
 
         #endregion
 
@@ -36,6 +37,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         {
             _enterState = new SaleTerminalEnterState(this);
             _idleState = new SaleTerminalIdleState(this);
+            _actionState = new SaleTerminalActionState(this);
         }
 
         protected override void OnActivate()
@@ -156,7 +158,41 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             {
                 if (name == "StartUse")
                 {
-                    _itemController.ToolController.SaleObject();
+                    GoTo(_itemController._actionState);
+                }
+            }
+        }
+
+        public class SaleTerminalActionState : BaseSaleTerminalState
+        {
+            public SaleTerminalActionState(SaleTerminalItemController itemController) : base(itemController)
+            {
+            }
+
+            /// <summary>
+            /// One use sells once: holding use longer sells nothing more.
+            /// </summary>
+            public override void Enter()
+            {
+                _itemController.HandsController.SetAnimationTrigger("Action");
+                _itemController.ToolController.SaleObject();
+            }
+
+            public override void Exit()
+            {
+                _itemController.HandsController.ResetAnimationTrigger("Action");
+            }
+
+            public override void Update(float delta)
+            {
+                _itemController.ToolController.ManualUpdate(delta);
+            }
+
+            public override void ReceiveNewEvent(string name, object data = null)
+            {
+                if (name == "StopUse")
+                {
+                    GoTo(_itemController._idleState);
                 }
             }
         }
