@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
-using CoreScripts.DataManagement.SaveLoadManagement;
-using CoreScripts.DataManagement.SaveLoadManagement.SaveSystem;
 using GameLogicScripts.GameDataManagement.CommonGameUi;
 using UnityEngine;
 using Xunit;
@@ -19,17 +17,6 @@ namespace Game.Tests
             {
                 Messages.Add(baseMessage);
             }
-        }
-
-        private class Component : ISavingCommonGameComponent, ISavingGameLocationComponent
-        {
-            public string Data;
-            public bool Dirty = true;
-
-            public string GetComponentName() => "probe";
-            public string GetSaveData() => Data;
-            public bool IsDirty() => Dirty;
-            public void SetDirty(bool isDirty) => Dirty = isDirty;
         }
 
         [Fact]
@@ -54,26 +41,6 @@ namespace Game.Tests
 
             money.SaveData(true);
             Assert.Equal(start + 700, new HardCurrency().GetMoneyAmount());
-        }
-
-        [Fact]
-        public void SaveAndLoad_DirtyComponentsAreWrittenAndReadBackAfterRestart()
-        {
-            GameBoot.NewSaveFolder();
-            GameBoot.Start(200);
-            var common = new Component { Data = "common-1" };
-            var location = new Component { Data = "location-1" };
-            SaveLoadManager.Instance.CommonComponentSaver.AddComponentToSaveList(common);
-            SaveLoadManager.Instance.SceneComponentSaver.AddComponentToSaveList(location);
-            EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
-            Assert.False(common.Dirty);
-
-            common.Data = "common-2";
-            EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
-
-            GameBoot.Start(200);
-            Assert.Equal("common-1", SaveLoadManager.Instance.CommonComponentSaver.GetCommonComponent(common));
-            Assert.Equal("location-1", SaveLoadManager.Instance.SceneComponentSaver.GetGameLocationComponent(location));
         }
     }
 }

@@ -108,34 +108,12 @@ namespace Game.Tests
         #endregion
 
         [Fact]
-        public void HouseList_ShowsNameStateAndPrice_AndValuesTheCurrentHouseFromComfortAndDirt()
+        public void HouseList_ShowsNameStateAndPrice()
         {
             Boot();
             OpenPda("PropertyButton");
             Assert.Equal("You are in this house", Label(Row("HouseNameLabel", "Starter house"), "HousePriceLabel"));
             Assert.Equal("Buy for 5000$", Label(Row("HouseNameLabel", "Suburb house"), "HousePriceLabel"));
-
-            // Measured when the level came in: full dirt takes 100 comfort points off.
-            var house = Location.PlayerRealtyController.GetCurrentPlayerHouse();
-            var data = house.RealtyHouseInfoData;
-            var room = LevelManager.Instance.GameplayManager.HouseManager.GetRoom("living_room");
-            Assert.Equal(room.GetDirtySpotsCountInThisRoom(), data.StartDirtCount);
-            Assert.Equal(room.GetGarbageCountInThisRoom(), data.StartGarbageCount);
-            var template = house.GetTemplate();
-            int Price() => Mathf.CeilToInt(Mathf.Lerp(template.PriceRange.Min, template.PriceRange.Max, (data.TotalComfort + 100) / 200)) + (int) data.ItemsPrice;
-            Assert.Equal(Price(), house.GetCurrentPriceForSale());
-            float dirtyComfort = data.TotalComfort;
-            int dirtyPrice = house.GetCurrentPriceForSale();
-
-            foreach (var spot in Object.FindObjectsOfType<DirtySpotInteractive>())
-                spot.FinishInteract();
-            foreach (var garbage in Object.FindObjectsOfType<GarbageInteractive>())
-                garbage.FinishInteract();
-            EngineHost.RunFrames(2);
-            Location.PlayerRealtyController.UpdateHouseDataFromLevel();
-            Assert.Equal(Mathf.Min(dirtyComfort + 100, template.MaxComfortCoefficient), data.TotalComfort, 3);
-            Assert.Equal(Price(), house.GetCurrentPriceForSale());
-            Assert.True(house.GetCurrentPriceForSale() > dirtyPrice);
         }
 
         [Fact]

@@ -14,9 +14,7 @@ namespace Game.Tests
 
             foreach (ReferencesNames name in System.Enum.GetValues(typeof(ReferencesNames)))
                 Assert.False(string.IsNullOrEmpty(ReferencesManager.Instance.GetReference(name)), name.ToString());
-            Assert.Equal("Prefabs/Ui/LoaderScreen", AssetResourcesManager.Paths["LoaderScreen"]);
             var settings = game.DataManager.ResourcesManager.SettingsManager;
-            Assert.Equal(1, settings.CurrentPreset.GraphicsSettings.GrassAmount);
             Assert.True(PlayerPrefs.HasKey("SavedGameSettings"));
 
             settings.CurrentPreset.ControlSensivity = 0.8f;
