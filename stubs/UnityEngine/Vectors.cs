@@ -145,6 +145,10 @@ namespace UnityEngine
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
+        /// <summary>Angle in degrees, -180..180, with the sign of Dot(axis, Cross(from, to)).</summary>
+        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) =>
+            Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
+
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);

@@ -171,7 +171,11 @@ namespace Game.Tests
             Assert.Equal(80, PlaceFromHands<CeilingItemTemplateController>("ceiling_lamp_1", Grid(Height, 0.4f)));
             Assert.Same(room, Assert.Single(Object.FindObjectsOfType<CeilingItemPlacedController>()).ParentRoomController);
             Assert.Equal(40, PlaceFromHands<SurfacePlacingItemTemplateController>("vase_1", Grid(0, 0.3f)));
-            Assert.Same(room, Assert.Single(Object.FindObjectsOfType<SurfacePlacingItemPlacedController>()).ParentRoomController);
+            // Taken again after a look over the floor, the template finds the room anew.
+            AimAtFreeSpot<SurfacePlacingItemTemplateController>(Grid(0, 0.3f));
+            TakeInHands(null);
+            Assert.Equal(40, PlaceFromHands<SurfacePlacingItemTemplateController>("vase_1", Grid(0, 0.3f)));
+            Assert.All(Object.FindObjectsOfType<SurfacePlacingItemPlacedController>(), vase => Assert.Same(room, vase.ParentRoomController));
 
             // The managers save them.
             EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
@@ -252,6 +256,22 @@ namespace Game.Tests
             Assert.Equal(2, sofa.InteractiveType);
             var saved = new JSONObject(Gameplay.FurnitureItemsManager.GetSaveData())["furniture_item_save_models"].list.Single();
             Assert.Equal(new[] { target.x, target.y, target.z }, saved["position"].list.Select(n => n.n));
+
+            // A wall item turned by 270 degrees is picked up with the same turn.
+            HardCurrency.Instance.WriteMoney(5000, 0);
+            TakeInHands("painting_1");
+            AimAtFreeSpot<WallFurnitureItemTemplateController>(WallPoints());
+            for (int i = 0; i < 3; i++)
+                UiEventsBroadcaster.Instance.Publish(UiEventType.UiButtonClicked, new UiEventBase(UiEventType.UiButtonClicked, "RotateToRightButtonClicked"));
+            EngineHost.RunFrames(5);
+            PressUse();
+            var painting = Object.FindObjectsOfType<WallFurnitureItemPlacedController>().Single().transform;
+            TakeInHands(null);
+            LookAt(Feet(painting.position), painting.position);
+            PressUse(45);
+            _inHands = "painting_1";
+            EngineHost.RunFrames(5);
+            Assert.Equal(1f, Vector3.Dot(painting.up, Template<WallFurnitureItemTemplateController>().transform.up), 3);
         }
 
         [Fact]

@@ -164,6 +164,13 @@ namespace Game.Tests
             Click(Row("HouseNameLabel", "Suburb house"));
             Click("GoToHouseOnSellButton");
             WaitForLevel();
+            var suburb = Location.PlayerRealtyController.GetAllHouses()[1];
+            // Cleaned after an autosave, the house is measured again as it is left.
+            EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));
+            int dirtyPrice = suburb.GetCurrentPriceForSale();
+            foreach (var spot in Object.FindObjectsOfType<DirtySpotInteractive>())
+                spot.FinishInteract();
+            EngineHost.RunFrames(2);
             OpenPda("PropertyButton");
             Click(Row("HouseNameLabel", "Starter house"));
             Click("GoToHouseButton");
@@ -171,9 +178,8 @@ namespace Game.Tests
             var location = Path.Combine(_saves, "location_suburb_house.json");
             Assert.True(File.Exists(location));
 
-            var suburb = Location.PlayerRealtyController.GetAllHouses()[1];
             int price = suburb.GetCurrentPriceForSale();
-            Assert.InRange(price, 4000, 9000);
+            Assert.InRange(price, dirtyPrice + 1, 9000);
             OpenPda("PropertyButton");
             Click(Row("HouseNameLabel", "Suburb house"));
             Assert.Equal(price.ToString(), Label("SellHousePriceLabel").Trim('$'));

@@ -217,6 +217,12 @@ namespace Game.Tests
             Assert.Equal(left - 1, task.TaskAmount);
             Assert.InRange(roller.transform.localScale.y, 1.25f, 1.4f);
             Assert.Contains("\"current_item\":\"paint_blue\"", SavedHouse());
+
+            // Restored after a restart, the bucket keeps its colour, which the roller compares, and
+            // the wall the room's template gave holes, with none made, is still holed.
+            room = Boot(false);
+            Assert.Equal(blue, Object.FindObjectsOfType<PaintBucketInteractive>().Single().Color);
+            Assert.Equal(SurfaceState.WithHoles, room.Walls[0].InteractiveSurface.CurrentSurfaceState);
         }
 
         [Fact]

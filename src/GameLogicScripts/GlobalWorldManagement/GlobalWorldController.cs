@@ -87,6 +87,8 @@ namespace GameLogicScripts.GlobalWorldManagement
 		public void OnLocalLevelUnload()
 		{
 			EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "DisableAutoSave"));
+			// The house being left is measured again by this save.
+			EntityManager.PlayerController.CurrentLocationManager.PlayerRealtyController.SetDirty(true);
 			EventBus.Instance.Publish(Topic.SaveGame, new BaseEventBusMessage(Topic.SaveGame, "SaveGameSync"));/// It needs to be this way because if local level is unloaded and global manager tries to save something so it will be extremely hard to track what instance the operation was lead for
 			LevelManager.OnLocationUnload();
 		}

@@ -283,8 +283,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				_saveModel = new InteractiveSurfaceSaveModel();
 			}
 
-			// Holes are not saved themselves; the surface reloads with its pre-hole finish.
-			if (CurrentSurfaceState == SurfaceState.WithHoles)
+			// Holes are saved by the room; a surface that holds them reloads with its pre-hole
+			// finish.
+			if (CurrentSurfaceState == SurfaceState.WithHoles && _holes.Count > 0)
 			{
 				_saveModel.AppliedItem = _beforeWithHolesItem;
 			}

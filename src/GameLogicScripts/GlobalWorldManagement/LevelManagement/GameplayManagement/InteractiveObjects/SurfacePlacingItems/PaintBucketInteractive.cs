@@ -51,7 +51,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 			// The saved count of uses left replaces MaxRetries, so a partly used bucket stays
 			// partly used.
 			CurrentRetries = saveModel.PaintBucketRetriesLeft;
-			TargetMeshRenderer.material.color = MainItem.SurfaceProperties.Color;
+			TargetMeshRenderer.material.color = Color = MainItem.SurfaceProperties.Color;
 			RecalcPaintLevel();
 		}
 		

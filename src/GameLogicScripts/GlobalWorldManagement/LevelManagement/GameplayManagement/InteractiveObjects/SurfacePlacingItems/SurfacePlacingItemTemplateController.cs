@@ -64,6 +64,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             SelectedItem = ItemBase.ItemBaseNull;
             _surfacePlacingItemPlaced = null;
             _currentParentRoom = null;
+            _lastCheckedGameObject = null;
             _angle = 0;
             _canPlace = false;
             _freePlace = false;

@@ -83,10 +83,10 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             SetSelectedItem(controller.MainItem);
             _wallFurnitureItemPlacedController = controller;
             // Rotating forward by 90 degrees about world up gives the reference right vector; the
-            // angle to the actual right is the roll the item was placed with.
+            // signed angle about forward to the actual right is the roll the item was placed with.
             var currentControllerRandomRight = Quaternion.AngleAxis(90f, Vector3.up) * controller.GetCachedTransform().forward;
 
-            SetRotationAngle(Vector3.Angle(currentControllerRandomRight, controller.GetCachedTransform().right));
+            SetRotationAngle(Vector3.SignedAngle(currentControllerRandomRight, controller.GetCachedTransform().right, controller.GetCachedTransform().forward));
         }
 
         protected override void OnManualUpdate(float delta)
