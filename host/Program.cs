@@ -5,8 +5,9 @@
 //   key K         press and release KeyCode K
 //   hold K N      hold KeyCode K for N frames
 //   click NAME    an NGUI click on the active GameObject named NAME
+//   click NAME N  the same on the N-th of them (1 the first, in list order)
 //   screen        print the text of every visible UILabel, dialogs and panels first
-//   quit          end
+//   quit          end, leaving the game as Unity does (also at the end of the input)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,9 +39,15 @@ internal static class Program
                     Hold(Enum.Parse<KeyCode>(words[1], true), int.Parse(words[2]));
                     break;
                 case "click":
-                    var target = GameObject.Find(string.Join(" ", words.Skip(1)));
+                    var nameWords = words.Skip(1).ToList();
+                    if (nameWords.Count < 2 || !int.TryParse(nameWords[^1], out var nth))
+                        nth = 1;
+                    else
+                        nameWords.RemoveAt(nameWords.Count - 1);
+                    var name = string.Join(" ", nameWords);
+                    var target = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.name == name).ElementAtOrDefault(nth - 1);
                     if (target == null)
-                        Console.WriteLine("no active object named " + string.Join(" ", words.Skip(1)));
+                        Console.WriteLine("no active object named " + name + (nth > 1 ? " (" + nth + ")" : ""));
                     else
                     {
                         UICamera.Click(target);
@@ -51,12 +58,14 @@ internal static class Program
                     PrintScreen();
                     break;
                 case "quit":
+                    EngineHost.Quit();
                     return 0;
                 default:
                     Console.WriteLine("unknown command: " + line);
                     break;
             }
         }
+        EngineHost.Quit();
         return 0;
     }
 

@@ -46,7 +46,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason

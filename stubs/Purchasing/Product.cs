@@ -35,8 +35,8 @@ namespace UnityEngine.Purchasing
 
         public string localizedTitle { get; }
 
-        /// <summary>Empty: the stand-in store's price string carries any currency sign.</summary>
-        public string isoCurrencyCode => "";
+        /// <summary>The stand-in store prices everything in US dollars.</summary>
+        public string isoCurrencyCode => "USD";
     }
 
     public class Product

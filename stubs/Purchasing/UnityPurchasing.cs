@@ -1,29 +1,34 @@
 // Stands in for Unity IAP's (classic API) entry point (UnityEngine.Purchasing.UnityPurchasing) and
-// the store behind it. The store answers unpaid: Initialize reports it unavailable, so nothing can
-// be bought, and a purchase that is started fails. Only StandInStore, called by a test, changes that.
+// the store behind it. The store answers unpaid: Initialize succeeds with the products the game
+// defines, priced from the store's own catalogue below, but no payment is ever taken, so every
+// purchase the game starts fails with PaymentDeclined. Only StandInStore, called by a test,
+// completes a purchase.
 
 namespace UnityEngine.Purchasing
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     public static class UnityPurchasing
     {
+        /// <summary>The store's side of the catalogue: price in USD by store product id.</summary>
+        private static readonly Dictionary<string, decimal> PricesUsd = new Dictionary<string, decimal>
+        {
+            { "money_pack_1", 0.99m },
+            { "money_pack_2", 4.99m },
+            { "money_pack_3", 9.99m },
+        };
+
+        /// <summary>Products the store does not list stay unavailable.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var configured = StandInStore.TakeConfiguredProducts();
-            if (configured == null)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
-                return;
-            }
-
             var products = builder.Products.Select(definition =>
             {
-                bool known = configured.TryGetValue(definition.id, out var price);
+                bool listed = PricesUsd.TryGetValue(definition.storeSpecificId, out decimal price);
                 return new Product(definition,
-                    new ProductMetadata(price.price, known ? price.priceString : "", definition.id), known);
+                    new ProductMetadata(price, listed ? "$" + price.ToString(CultureInfo.InvariantCulture) : "", definition.id), listed);
             }).ToList();
             var controller = new StandInStoreController(listener, new ProductCollection(products));
             StandInStore.Current = controller;
@@ -32,23 +37,12 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Stand-in only, for tests: nothing in the game or the host calls it. Opens the stand-in store
-    /// for the next <see cref="UnityPurchasing.Initialize"/> and completes purchases as if paid.
+    /// Stand-in only, for tests: nothing in the game or the host calls it. Completes purchases as if
+    /// paid.
     /// </summary>
     public static class StandInStore
     {
-        private static Dictionary<string, (decimal price, string priceString)> _configured;
-
         internal static StandInStoreController Current;
-
-        /// <summary>
-        /// The next UnityPurchasing.Initialize succeeds, with these products available (the other
-        /// products the game adds stay unavailable).
-        /// </summary>
-        public static void ConfigureProducts(params (string id, decimal price, string priceString)[] products)
-        {
-            _configured = products.ToDictionary(p => p.id, p => (p.price, p.priceString));
-        }
 
         /// <summary>Hands the initialized listener a paid purchase of this product.</summary>
         public static PurchaseProcessingResult CompletePurchase(string productId)
@@ -57,13 +51,6 @@ namespace UnityEngine.Purchasing
             Product product = Current.products.WithID(productId)
                 ?? throw new ArgumentException("Unknown product: " + productId, nameof(productId));
             return Current.Listener.ProcessPurchase(new PurchaseEventArgs(product));
-        }
-
-        internal static Dictionary<string, (decimal price, string priceString)> TakeConfiguredProducts()
-        {
-            var configured = _configured;
-            _configured = null;
-            return configured;
         }
     }
 
@@ -79,10 +66,10 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get; }
 
-        /// <summary>No payment can be taken: every purchase fails.</summary>
+        /// <summary>No payment is ever taken: every purchase is declined.</summary>
         public void InitiatePurchase(Product product)
         {
-            Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
+            Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
         }
 
         public T GetExtension<T>()

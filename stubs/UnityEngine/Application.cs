@@ -84,6 +84,9 @@ namespace UnityEngine
             Screen.width = width;
             Screen.height = height;
         }
+
+        /// <summary>A restart: the screen is back at its start size.</summary>
+        internal static void Reset() => SetResolution(1280, 720, true);
     }
 
     /// <summary>

@@ -103,8 +103,20 @@ namespace UnityEngine
         public static void SetPointer(Vector2 screenPosition) => Input.mousePosition = screenPosition;
 
         /// <summary>
+        /// Leaving the game, as Unity does: OnApplicationPause(true), then OnApplicationQuit, to the
+        /// scripts of every active object.
+        /// </summary>
+        public static void Quit()
+        {
+            foreach (GameObject go in LiveObjects())
+                SendMessage(go, "OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
+            foreach (GameObject go in LiveObjects())
+                SendMessage(go, "OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>
         /// Restart: destroys every object (kept ones too) with OnDisable/OnDestroy, and clears input,
-        /// time, coroutines and the cached Resources and PlayerPrefs.
+        /// the screen size, time, coroutines and the cached Resources and PlayerPrefs.
         /// </summary>
         public static void Reset()
         {
@@ -120,6 +132,7 @@ namespace UnityEngine
             Frame = 0;
             TimeNow = 0;
             Input.Clear();
+            Screen.Reset();
             Random.Reseed();
             Resources.ClearCache();
             PlayerPrefs.Unload();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using CoreScripts;
+using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using UnityEngine;
 using Xunit;
 
@@ -22,12 +23,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A restart: the engine forgets every object, then the Core scene's object is created
-        /// again. The save folder stays as it is.
+        /// A restart: the engine forgets every object, and the store its connection, then the Core
+        /// scene's object is created again. The save folder stays as it is.
         /// </summary>
         public static GameManager Start(int frames = 1)
         {
             EngineHost.Reset();
+            InAppPurchasesController.UnityStoreController = null;
             var gameManager = new GameObject("GameManager").AddComponent<GameManager>();
             EngineHost.RunFrames(frames);
             return gameManager;

@@ -1,4 +1,5 @@
 using System.Linq;
+using CoreScripts;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement.ShopUi;
@@ -8,6 +9,7 @@ using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi.RealtyUi;
 using GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi.WorkUi;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
 using UnityEngine;
@@ -106,45 +108,43 @@ namespace Game.Tests
             Click("UseButton", 5);
             Assert.Equal(150, HardCurrency.Instance.GetTotalMoneyAmount());
             Assert.Single(Object.FindObjectsOfType<FurnitureItemPlacedController>());
+
+            // A tool comes into hands from the shop the same way.
+            Click("PdaButton", 3);
+            Click("OtherCategoryButton", 2);
+            UICamera.Click(Object.FindObjectsOfType<ShopSlotView>().Single(s => s.NameLabel.text == "VACUUM CLEANER").gameObject);
+            EngineHost.RunFrames(5);
+            Assert.NotNull(Object.FindObjectOfType<VacuumCleanerToolController>());
         }
 
         [Fact]
-        public void InappShop_UnpaidStoreSellsNothing_CompletedPurchaseAddsMoney()
+        public void InappShop_ListsThePacks_TheUnpaidBuyFails_ACompletedPurchaseAddsMoney()
         {
-            try
-            {
-                BootAndOpenPda();
-                Click("InappShopButton");
-                Assert.Empty(Object.FindObjectsOfType<ShopInappSlotView>());
+            BootAndOpenPda();
+            Click("InappShopButton");
+            string[] Labels(string name) => Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
+            Assert.Equal(new[] { "1000", "6000", "15000" }, Labels("AmountLabel"));
+            Assert.Equal(new[] { "$0.99 USD", "$4.99 USD", "$9.99 USD" }, Labels("BuyButtonLabel"));
 
-                StandInStore.ConfigureProducts(("money_pack_1", 0.99m, "$0.99"), ("money_pack_2", 4.99m, "$4.99"), ("money_pack_3", 9.99m, "$9.99"));
-                GameBoot.Start();
-                WaitForHud();
-                Click("PdaButton", 3);
-                Click("InappShopButton");
-                Assert.Equal(3, Object.FindObjectsOfType<ShopInappSlotView>().Length);
+            // The store takes no payment: the buy button buys nothing.
+            UICamera.Click(GameObject.Find("slot_0").transform.Find("BuyButton").gameObject);
+            EngineHost.RunFrames(2);
+            Assert.Equal(300, HardCurrency.Instance.GetTotalMoneyAmount());
 
-                // The store takes no payment: the buy button buys nothing.
-                UICamera.Click(GameObject.Find("slot_0").transform.Find("BuyButton").gameObject);
-                EngineHost.RunFrames(2);
-                Assert.Equal(300, HardCurrency.Instance.GetTotalMoneyAmount());
-
-                StandInStore.CompletePurchase("money_pack_1");
-                EngineHost.RunFrames(2);
-                Assert.Equal(1300, HardCurrency.Instance.GetTotalMoneyAmount());
-                Assert.Equal("1300", Text("MoneyBalanceLabel"));
-                Assert.Equal("1300", Text("MoneyAmountLabel"));
-            }
-            finally
-            {
-                InAppPurchasesController.UnityStoreController = null;
-            }
+            StandInStore.CompletePurchase("money_pack_1");
+            EngineHost.RunFrames(2);
+            Assert.Equal(1300, HardCurrency.Instance.GetTotalMoneyAmount());
+            Assert.Equal("1300", Text("MoneyBalanceLabel"));
+            Assert.Equal("1300", Text("MoneyAmountLabel"));
         }
 
         [Fact]
         public void Settings_TogglesRelabel_ApplySaves_SaveAndExit_LanguageCycles()
         {
             BootAndOpenPda();
+            var player = LevelManager.Instance.GameplayManager.Player;
+            // The saved settings (a new game's preset here) are applied as the level comes in.
+            Assert.Equal(GameManager.Instance.DataManager.ResourcesManager.SettingsManager.CurrentPreset.ControlSensivity, player.PlayerMovementController.SensivityMult);
             Click("SettingsButton");
             Assert.Equal("Music:On", Text("MusicButtonLabel"));
             Click("MusicButton", 1);
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.Equal(1, (int) saved["graphics_settings"]["texture_resolution"].n);
             Assert.Equal(60, Application.targetFrameRate);
             var sensitivity = saved["control_sensivity"].n;
-            Assert.Equal(sensitivity, LevelManager.Instance.GameplayManager.Player.PlayerMovementController.SensivityMult, 3);
+            Assert.Equal(sensitivity, player.PlayerMovementController.SensivityMult, 3);
 
             var listener = new SaveListener();
             EventBus.Instance.Subscribe(Topic.SaveGame, listener);

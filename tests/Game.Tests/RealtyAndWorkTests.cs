@@ -134,6 +134,11 @@ namespace Game.Tests
             Assert.True(suburb.IsPlayerOwner());
             Assert.Equal("Your property", Label(Row("HouseNameLabel", "Suburb house"), "HousePriceLabel"));
             Assert.Equal("1000", Label("MoneyBalanceLabel"));
+
+            // Left before the next autosave, the game is saved as it goes.
+            EngineHost.Quit();
+            Boot(false);
+            Assert.True(Location.PlayerRealtyController.GetAllHouses()[1].IsPlayerOwner());
         }
 
         [Fact]

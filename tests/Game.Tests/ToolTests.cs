@@ -2,11 +2,13 @@ using System.Linq;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
 using CoreScripts.DataManagement.SaveLoadManagement;
+using CoreScripts.DisplayManagement;
 using CoreScripts.InputManagement.ConcreteInputControllers;
 using GameLogicScripts.GameDataManagement;
 using GameLogicScripts.GameDataManagement.TemplateSystem.Items.ItemBaseManagement;
 using GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.GlobalPlayerControllerComponents.PlayerLocationManagement.WorkManagement;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerItemControllers.ToolControllers;
+using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.GlobalWorldObjectsViews.PlayerView.PlayerUi.PlayerHUD;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.HouseObjects;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.FurnitureItems;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.SurfacePlacingItems;
@@ -203,6 +205,7 @@ namespace Game.Tests
 
             // Paint in 1.5 s / 3: one of the bucket's three loads, and its level falls.
             AimAt(room, bucket.GetComponent<Collider>());
+            Assert.Equal("Take paint", GameObject.Find("InteractHint").GetComponent<UILabel>().text);
             Use(30);
             Assert.Equal(bucket.MaxRetries - 1, bucket.CurrentRetries);
             Assert.Equal(Mathf.Lerp(0.46f, 0.028f, 1f / 3), bucket.TargetMeshRenderer.transform.localPosition.y, 3);
@@ -268,15 +271,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A finger lands at one point, moves to another, stays there for some frames and lifts.
+        /// A finger lands at one point, moves to another, stays there for some frames and lifts;
+        /// whileHeld runs just before it lifts.
         /// </summary>
-        private static void Touch(Vector2 from, Vector2 to, int holdFrames)
+        private static void Touch(Vector2 from, Vector2 to, int holdFrames, System.Action whileHeld = null)
         {
             EngineHost.SetPointer(from);
             EngineHost.SetKey(KeyCode.Mouse0, true);
             EngineHost.RunFrame();
             EngineHost.SetPointer(to);
             EngineHost.RunFrames(holdFrames);
+            whileHeld?.Invoke();
             EngineHost.SetKey(KeyCode.Mouse0, false);
             EngineHost.RunFrame();
         }
@@ -327,7 +332,9 @@ namespace Game.Tests
             var left = new Vector2(Screen.width * 0.25f, Screen.height * 0.3f);
             var up = new Vector2(0, Screen.height * 0.1f);
             start = Forward();
-            Touch(left, left + up, 6);
+            // The HUD's joystick stands where the finger landed, its thumb where the finger is.
+            Touch(left, left + up, 6, () => Assert.Equal(up.y * DisplayManager.Instance.GetUiPixelSizeAdjustement(),
+                Object.FindObjectOfType<UiJoystickController>().ThumbSpriteTransform.localPosition.y, 2));
             EngineHost.RunFrames(2);
             Assert.InRange(Forward() - start, 0.5f, 0.7f);
 

@@ -51,5 +51,10 @@ namespace CoreScripts.DataManagement
             SaveLoadManager.Instance.ManualUpdate(Time.deltaTime);
             ShopManager.ManualUpdate(Time.deltaTime);
         }
+
+        private void OnApplicationQuit()
+        {
+            SaveLoadManager.Instance.OnApplicationQuit();
+        }
     }
 }

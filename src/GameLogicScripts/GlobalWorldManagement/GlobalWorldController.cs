@@ -1,4 +1,5 @@
 using System;
+using CoreScripts;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
 using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions;
 using CoreScripts.DisplayManagement.UiManagement;
@@ -67,6 +68,7 @@ namespace GameLogicScripts.GlobalWorldManagement
 			PlayerCurrentLocationManager currentLoc = EntityManager.PlayerController.CurrentLocationManager;
 
 			LevelManager.OnLocationLoad();
+			GameManager.Instance.DataManager.ResourcesManager.SettingsManager.ApplySettingsInGameLevel();
 
 			currentLoc.ClearLastLocationIfNeeded();
 			if (currentLoc.CurrentLocationType == LocationType.Work)

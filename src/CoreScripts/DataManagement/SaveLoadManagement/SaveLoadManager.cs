@@ -10,7 +10,8 @@ namespace CoreScripts.DataManagement.SaveLoadManagement
     /// Keeps the game's progress in plain files under the persistent data path: the common
     /// components in saves/common.json, each game location's components in
     /// saves/location_&lt;name&gt;.json. Saves on SaveGame "SaveGameSync", and every
-    /// AutoSaveInterval seconds between "EnableAutoSave" and "DisableAutoSave".
+    /// AutoSaveInterval seconds between "EnableAutoSave" and "DisableAutoSave", and when the game
+    /// is left in that time.
     /// </summary>
     public class SaveLoadManager : ISubscriber
     {
@@ -62,6 +63,17 @@ namespace CoreScripts.DataManagement.SaveLoadManagement
             CommonComponentSaver.Save();
             SceneComponentSaver.Save();
             HardCurrency.Instance.SaveData(true);
+        }
+
+        /// <summary>
+        /// Leaving the game saves it while a level is loaded, which is while autosave is on.
+        /// </summary>
+        public void OnApplicationQuit()
+        {
+            if (_autoSaveEnabled)
+            {
+                SaveGame();
+            }
         }
 
         /// <summary>

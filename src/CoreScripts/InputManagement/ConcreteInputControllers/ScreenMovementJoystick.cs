@@ -1,3 +1,5 @@
+using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.UiEvents;
+using GameLogicScripts.GameDataManagement.CommonGameUi.ConcreteUiEvents;
 using UnityEngine;
 
 namespace CoreScripts.InputManagement.ConcreteInputControllers
@@ -6,7 +8,8 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
     /// Turns screen touches into two sticks. A touch that starts on the left half of the screen
     /// drives the left (move) stick by its offset from where it started, a full stick at
     /// MoveStickRadius of the screen height; one that starts on the right half drives the right
-    /// (look) stick by its move since the last frame, in screen heights.
+    /// (look) stick by its move since the last frame, in screen heights. The HUD's joystick shows
+    /// the move finger: where it landed, its thumb where it is.
     /// </summary>
     public class ScreenMovementJoystick : ITouchScreenCommandsAdapter
     {
@@ -31,6 +34,7 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
                 {
                     _moveFingerId = touchInfo.FingerId;
                     _moveStartPosition = touchInfo.Position;
+                    PublishJoystickMove(touchInfo.Position);
                 }
             }
             else if (_lookFingerId == NoFinger)
@@ -48,6 +52,7 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
 
             if (touchInfo.FingerId == _moveFingerId)
             {
+                PublishJoystickMove(touchInfo.Position);
                 Vector2 stick = (touchInfo.Position - _moveStartPosition) / (Screen.height * MoveStickRadius);
                 _adapter.OnJoystickLeftInputChanged(stick.magnitude > 1f ? stick.normalized : stick);
             }
@@ -66,6 +71,7 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
             if (touchInfo.FingerId == _moveFingerId)
             {
                 _moveFingerId = NoFinger;
+                PublishJoystickMove(Vector2.zero);
                 if (_adapter != null)
                 {
                     _adapter.OnJoystickLeftInputChanged(Vector2.zero);
@@ -75,6 +81,15 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
             {
                 _lookFingerId = NoFinger;
             }
+        }
+
+        /// <summary>
+        /// The finger's screen position as a viewport point; zero hides the joystick.
+        /// </summary>
+        private static void PublishJoystickMove(Vector2 screenPosition)
+        {
+            var viewportPosition = new Vector2(screenPosition.x / Screen.width, screenPosition.y / Screen.height);
+            UiEventsBroadcaster.Instance.Publish(UiEventType.ScreenJoystickMove, new UiJoystickMoveMessage(viewportPosition));
         }
     }
 }
