@@ -1,12 +1,15 @@
 using System.Collections.Generic;
 using CoreScripts.DataManagement.GameUtilitiesManagement.EventSystems.EventBusController;
+using CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtensions.WorkWithFiles;
 using CoreScripts.DataManagement.GameUtilitiesManagement.ShopManagement;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: message dispatch, paying from both balances, language cycling.
+    /// The rules the jobs rest on: message dispatch, paying from both balances, language cycling,
+    /// the UI colours' fallback.
     /// </summary>
     public class RulesTests
     {
@@ -72,6 +75,13 @@ namespace Game.Tests
 
             settings.CurrentPreset.CurrentLanguage = "Klingon";
             Assert.Equal("English", settings.SetAndReturnNextLanguage());
+        }
+
+        [Fact]
+        public void ColourSchemes_AColourThatDoesNotParseIsWhite()
+        {
+            var colors = new JSONObject("{\"selected_tool_icon\": \"rgb(255, 0, 0)\"}");
+            Assert.Equal(Color.white, MyJsonHelper.GetColorHexField(colors, "selected_tool_icon"));
         }
     }
 }

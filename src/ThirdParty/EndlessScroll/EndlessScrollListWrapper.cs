@@ -69,12 +69,12 @@ namespace ThirdParty.EndlessScroll
         }
 
         /// <summary>
-        /// Call after the item count changes. With no adapter or zero items nothing is touched, so
-        /// stale views stay as they were.
+        /// Call after the item count changes. With no adapter nothing is touched; with zero items
+        /// every holder is disabled and the content shrinks to the view.
         /// </summary>
         public void SizeChanged()
         {
-            if (_adapter == null || _adapter.GetItemsCount() == 0) {
+            if (_adapter == null) {
                 return;
             }
 
@@ -103,11 +103,12 @@ namespace ThirdParty.EndlessScroll
         }
 
         /// <summary>
-        /// Rebinds the visible holders in place, without moving them, after item data changes.
+        /// Rebinds the visible holders in place, without moving them, after item data changes; the
+        /// holders past the last item of a partial last line are left alone.
         /// </summary>
         public void NotifyOnChange()
         {
-            for (var i = 0; i < _bufferSize; i++) {
+            for (var i = 0; i < _bufferSize && _currentStartLineIndex * _maxPerLine + i < _adapter.GetItemsCount(); i++) {
                 // _pointer marks the holder showing the first visible item; the others follow in
                 // ring order.
                 var viewHolder = _viewHolders[(_pointer + i) % _bufferSize];
@@ -222,7 +223,7 @@ namespace ThirdParty.EndlessScroll
             // from here.
             _topBoundPosition = 0.5f * (height - _viewLength - _cellHeight);
 
-            _leftOffset = 0.5f * (_cellWidth + clipLeftX - _viewWidth);
+            _leftOffset = clipLeftX + 0.5f * (_cellWidth - _viewWidth);
 
             var panelClipMove = 0.5f * (height - _viewLength);
             // Bounds must be recomputed after the bound widgets move, before the panel is

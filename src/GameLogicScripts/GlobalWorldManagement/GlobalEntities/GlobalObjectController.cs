@@ -39,7 +39,7 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities
 
         public void UpdateLocalPosition(Vector3 localPosition, Vector3 localRotation)
         {
-            if (LocalRotation == localPosition && LocalRotation == localRotation)
+            if (LocalPosition == localPosition && LocalRotation == localRotation)
                 return;
 
             LocalPosition = localPosition;
@@ -51,6 +51,8 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities
         {
             CurrentLocation = gameLocation;
             UpdateLocalPosition(localPosition, localRotation);
+            // A new location with the same local coordinates still moves the global position.
+            GlobalPosition = CurrentLocation.LocalToGlobalPosition(LocalPosition);
         }
 
         public void SetCurrentPlace(GameLocation gameLocation)

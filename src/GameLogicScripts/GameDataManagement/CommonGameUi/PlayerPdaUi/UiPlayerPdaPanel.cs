@@ -246,10 +246,15 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi
 		}
 
 		/// <summary>
-		/// This one is public, so outside code can open the in-app shop tab directly.
+		/// This one is public, so outside code can open the in-app shop tab directly; like a tab
+		/// click, it is ignored while a fade is running.
 		/// </summary>
 		public void ShowInappShop()
 		{
+			if (this._changeChildWidgetCoroutine != null)
+			{
+				return;
+			}
 			UiBaseWidgetView activeChildPanelByCategory = this.GetActiveChildPanelByCategory(this._selectedCategory);
 			this._selectedCategory = UiPlayerPdaPanel.SelectedPdaCategory.InappShop;
 			this.DeactivatedViewOnAllButtons();
@@ -372,8 +377,8 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi
 
 		/// <summary>
 		/// With no outgoing view there is nothing to fade out, so the new view is shown at once. If
-		/// a fade is already running, the call returns and the new view is not shown, even though
-		/// the category and buttons have already changed.
+		/// a fade is already running, the call returns; the tab entry points are ignored then, so
+		/// the category and buttons stay as they are.
 		/// </summary>
 		private void ChangeChildScreen(UiBaseWidgetView fromWidget, UiBaseWidgetView toWidget)
 		{
@@ -429,11 +434,12 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi
 		}
 
 		/// <summary>
-		/// Only "settings" is handled; any other tab name is ignored.
+		/// Only "settings" is handled; any other tab name is ignored, and so is a switch while a fade
+		/// is running.
 		/// </summary>
 		public void SwitchTab(string tabName)
 		{
-			if (tabName != "settings")
+			if (tabName != "settings" || this._changeChildWidgetCoroutine != null)
 			{
 				return;
 			}

@@ -67,7 +67,7 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.PlayerPdaUi
 		private void SetDialogType(WorkInteractionDialogType dialogType)
 		{
 			this.DisableAllWidgets();
-			// Any type other than WorkOk or MoneyRequirement leaves both sections hidden.
+			// Any type other than Ok or MoneyRequirement leaves both sections hidden.
 			if (dialogType != WorkInteractionDialogType.Ok)
 			{
 				if (dialogType == WorkInteractionDialogType.MoneyRequirement)

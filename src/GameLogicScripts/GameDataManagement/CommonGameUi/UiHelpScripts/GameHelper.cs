@@ -185,9 +185,9 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.UiHelpScripts
                 if (collider != null)
                 {
                     Vector3 randomPoint = RandomPointInBox(collider.bounds.center, collider.bounds.size);
-                    // The height is sampled at the random x and z, so the point lies on the
-                    // terrain surface.
-                    randomPoint.y = terrain.SampleHeight(randomPoint);
+                    // The height is sampled at the random x and z relative to the terrain, so the
+                    // terrain's own height is added to put the point on its surface.
+                    randomPoint.y = terrain.SampleHeight(randomPoint) + terrain.transform.position.y;
                     point = randomPoint;
                 }
             }

@@ -70,13 +70,19 @@ namespace GameLogicScripts.GameDataManagement.CommonGameUi.UtilityWidgetsUi
 		}
 		
 		/// <summary>
-		/// Existing item views and _items are not removed here; only the lookup is cleared.
+		/// The old item views leave the grid before the new items are added.
 		/// </summary>
 		private void UpdateItems(List<string> newItems)
 		{
 			if (_items != null)
 			{
+				foreach (var childItem in _childItems.Values)
+				{
+					childItem.transform.parent = null;
+					Destroy(childItem.gameObject);
+				}
 				_childItems.Clear();
+				_items.Clear();
 				foreach (var newItem in newItems)
 				{
 					AddItem(newItem);

@@ -70,9 +70,9 @@ namespace CoreScripts.DataManagement.GameUtilitiesManagement.HelpersAndExtension
 
         public static Color GetColorHexField(JSONObject jsonObj, string field)
         {
-            Color resColor = Color.white;
-            ColorUtility.TryParseHtmlString(GetStringField(jsonObj, field), out resColor);
-            return resColor;
+            Color resColor;
+            // The parser leaves transparent black on failure, so an unreadable colour is white.
+            return ColorUtility.TryParseHtmlString(GetStringField(jsonObj, field), out resColor) ? resColor : Color.white;
         }
 
         public static List<int> GetListIntField(JSONObject jsonObj, string field)

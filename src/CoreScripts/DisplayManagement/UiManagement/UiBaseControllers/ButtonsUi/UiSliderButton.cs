@@ -81,8 +81,8 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi
         {
             if (_textLabelsToValues == null)
                 return;
-            // Divides by zero when min equals max.
-            float progressAmount = (float) (CurrentValue - _minValue) / (_maxValue - _minValue);
+            // An empty range counts as no progress, as SetData's drag width takes it as one unit.
+            float progressAmount = (float) (CurrentValue - _minValue) / Mathf.Max(1, _maxValue - _minValue);
             foreach (KeyValuePair<float, string> keyValuePair in _textLabelsToValues)
             {
                 if (progressAmount < keyValuePair.Key)
@@ -95,7 +95,7 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi
 
         private void UpdateFilledSprite()
         {
-            float progressAmount = (float) (CurrentValue - _minValue) / (_maxValue - _minValue);
+            float progressAmount = (float) (CurrentValue - _minValue) / Mathf.Max(1, _maxValue - _minValue);
             if (!_invertedFill)
                 _filledBarSprite.fillAmount = progressAmount;
             else
@@ -129,8 +129,9 @@ namespace CoreScripts.DisplayManagement.UiManagement.UiBaseControllers.ButtonsUi
         private void OnDrag(Vector2 dragDelta)
         {
             _fullDragDelta += dragDelta;
-            // Measured from the drag start, not per frame, so rounding errors do not build up.
-            int deltaValue = Mathf.FloorToInt(_fullDragDelta.x / _pixelsInStep);
+            // Measured from the drag start, not per frame, so rounding errors do not build up; it
+            // is cut toward zero, so a whole step's width is needed in either direction.
+            int deltaValue = (int) (_fullDragDelta.x / _pixelsInStep);
             if (_invertedFill)
                 deltaValue *= -1;
             CurrentValue = _onDragStartValue + deltaValue;

@@ -72,12 +72,13 @@ namespace GameLogicScripts.GlobalWorldManagement.GlobalEntities.GlobalPlayer.Glo
 
         /// <summary>
         /// Sets progress from an absolute count done rather than a delta, e.g. start 10 with 4 done
-        /// gives 6 remaining. Unlike RemoveTaskAmount this can clear IsCompleted again, and it
-        /// publishes and returns true only when the remaining amount actually changes.
+        /// gives 6 remaining, and more done than the start amount leaves 0. Unlike RemoveTaskAmount
+        /// this can clear IsCompleted again, and it publishes and returns true only when the
+        /// remaining amount actually changes.
         /// </summary>
         public bool SetNewTaskAmountDone(int taskAmountDone)
         {
-            var newTaskAmount = StartTaskAmount - taskAmountDone;
+            var newTaskAmount = Mathf.Max(0, StartTaskAmount - taskAmountDone);
             if (newTaskAmount != TaskAmount)
             {
                 TaskAmount = newTaskAmount;
