@@ -182,6 +182,20 @@ namespace Game.Tests
             var wall = room.Walls.Select(w => w.InteractiveSurface).First(w => w.CurrentSurfaceState == SurfaceState.Brick);
             AimAt(room, bucket);
             Use(75);
+            // Turned to a bare floor, swept clean, which takes no wall putty, the knife lets the wall go.
+            foreach (var dirt in Object.FindObjectsOfType<DirtySpotInteractive>().Cast<MonoBehaviour>()
+                         .Concat(Object.FindObjectsOfType<GarbageInteractive>()))
+                Object.Destroy(dirt.gameObject);
+            var floor = room.Floors[0].InteractiveSurface;
+            floor.SetState(ItemBase.ItemBaseNull);
+            var middle = floor.GetComponent<Collider>().bounds.center;
+            var awayFromBucket = Vector3.Scale(middle - bucket.bounds.center, new Vector3(1, 0, 1)).normalized;
+            AimAt(room, wall.GetComponent<Collider>());
+            HoldUse(10);
+            TurnAtOnce(middle, middle + awayFromBucket);
+            Use(30);
+            Assert.Equal(SurfaceState.Brick, wall.CurrentSurfaceState);
+            Assert.True(knifePutty.activeSelf);
             AimAt(room, wall.GetComponent<Collider>());
             Use(45);
             Assert.Equal(SurfaceState.Putty, wall.CurrentSurfaceState);
@@ -221,6 +235,17 @@ namespace Game.Tests
             Assert.InRange(roller.transform.localScale.y, 1.25f, 1.4f);
             Assert.Contains("\"current_item\":\"paint_blue\"", SavedHouse());
 
+            // Looking away mid-stroke at what takes no paint, the roller lets the wall go, and the
+            // wall gets its colour back.
+            var white = room.Walls[2].InteractiveSurface;
+            white.SetState(ItemBasePool.Instance.GetItem("paint_white"));
+            AimAt(room, white.GetComponent<Collider>());
+            HoldUse(20);
+            Assert.NotEqual(Color.white, white.GetComponent<MeshRenderer>().material.color);
+            AimAt(room, GameObject.Find(room.UniqueId + "_wall_2_top").GetComponent<Collider>());
+            ReleaseUse();
+            Assert.Equal(Color.white, white.GetComponent<MeshRenderer>().material.color);
+
             // Restored after a restart, the bucket keeps its colour, which the roller compares, and
             // the wall the room's template gave holes, with none made, is still holed.
             room = Boot(false);
@@ -239,6 +264,15 @@ namespace Game.Tests
             Use(45);
             Assert.Equal("wallpaper_1", wall.AppliedItem.Names[0]);
             Assert.Equal(300 - 30, HardCurrency.Instance.GetMoneyAmount());
+            // Turned to that papered wall, the roll lets the other wall go, unpapered and unpaid.
+            var other = room.Walls[2].InteractiveSurface;
+            other.SetState(ItemBasePool.Instance.GetItem("putty_wall"));
+            AimAt(room, other.GetComponent<Collider>());
+            HoldUse(10);
+            AimAt(room, wall.GetComponent<Collider>());
+            Use(45);
+            Assert.Equal("putty_wall", other.AppliedItem.Names[0]);
+            Assert.Equal(300 - 30, HardCurrency.Instance.GetMoneyAmount());
 
             // At work the tiles the quest needs are free; a floor takes them in 3.5 s.
             room = GoToWork("car_service");
@@ -246,6 +280,12 @@ namespace Game.Tests
             int left = task.TaskAmount;
             var floor = room.Floors[0].InteractiveSurface;
             TakeInHands("tile_1");
+            // Turned to a bare brick wall, which takes no tiles, the tool lets the floor go.
+            AimAt(room, floor.GetComponent<Collider>());
+            HoldUse(20);
+            AimAt(room, room.Walls[0].GetComponent<Collider>());
+            Use(90);
+            Assert.Equal("putty_wall", floor.AppliedItem.Names[0]);
             AimAt(room, floor.GetComponent<Collider>());
             Use(120);
             Assert.Equal("tile_1", floor.AppliedItem.Names[0]);
@@ -312,6 +352,14 @@ namespace Game.Tests
             EngineHost.RunFrames(2);
             Assert.InRange(walked, 0.5f, 0.7f);
             Assert.InRange(ran, 2 * walked - 0.15f, 2 * walked + 0.15f);
+            // W and S held together cancel out.
+            start = Forward();
+            EngineHost.SetKey(KeyCode.W, true);
+            EngineHost.SetKey(KeyCode.S, true);
+            EngineHost.RunFrames(6);
+            EngineHost.SetKey(KeyCode.W, false);
+            EngineHost.SetKey(KeyCode.S, false);
+            Assert.Equal(start, Forward(), 3);
 
             // Space jumps from the floor and the player lands again.
             float ground = player.position.y;

@@ -8,10 +8,6 @@ namespace CoreScripts.InputManagement.ConcreteInputControllers
     /// </summary>
     public class KeyboardInputController
     {
-        /// <summary>
-        /// W and S come before A and D: PcFpsControls sets the direction on W or S and adds the
-        /// strafe on A or D.
-        /// </summary>
         private static readonly KeyCode[] Keys =
         {
             KeyCode.P, KeyCode.Space, KeyCode.E, KeyCode.Q, KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.LeftShift

@@ -76,15 +76,15 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				return;
 			}
 
-			// W and S assign the direction while A and D add to it. If A or D is reported before W
-			// or S, the strafe part is overwritten.
+			// Every key adds its direction, so the keys may come in any order and opposite keys
+			// cancel.
 			if (keyCode == KeyCode.W)
 			{
-				_moveDirection = Vector2.up;
+				_moveDirection += Vector2.up;
 			}
 			else if (keyCode == KeyCode.S)
 			{
-				_moveDirection = Vector2.down;
+				_moveDirection += Vector2.down;
 			}
 			else if (keyCode == KeyCode.A)
 			{

@@ -197,8 +197,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
             else
             {
-                // While any lock is active, gravity does not accumulate into the jump velocity.
-                if (LockState != PlayerLockState.NotLocked)
+                // While movement is locked, gravity does not accumulate into the jump velocity; a
+                // rotation lock still moves the player, so gravity still pulls.
+                if (LockState == PlayerLockState.LockMovement || LockState == PlayerLockState.FullLock)
                 {
                     return;
                 }

@@ -24,6 +24,11 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             EventBus.Instance.Subscribe(Topic.PlayerEvents, this);
         }
 
+        public void ManualDestroy()
+        {
+            EventBus.Instance.Unsubscribe(Topic.PlayerEvents, this);
+        }
+
         public void ReceiveMessage(BaseEventBusMessage baseMessage)
         {
             if (baseMessage.MessageType == Topic.PlayerEvents)

@@ -77,9 +77,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 						}
 					}
                 }
-                // Resetting the start time keeps a second StopUse from firing another tap against
-                // the old press.
-                _startUseTime = DateTime.Now;
+                // Resetting the start time to the default keeps a second StopUse from firing another
+                // tap against the old press.
+                _startUseTime = default(DateTime);
             }
         }
 

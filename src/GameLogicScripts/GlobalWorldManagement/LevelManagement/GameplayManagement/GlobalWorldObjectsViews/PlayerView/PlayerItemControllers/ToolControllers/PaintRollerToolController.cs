@@ -130,8 +130,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         if ((Object) hitInfo.collider.gameObject == (Object) this._lineOfSightGameObject)
           return;
         // The seen object is stored before any checks, so looking at a non-interactive object also
-        // counts as already seen.
-        this._lineOfSightGameObject = hitInfo.collider.gameObject;
+        // counts as already seen; the target of the object seen before is let go.
+        this.SetInteractiveObject(hitInfo.collider.gameObject, (IBaseWorldInteractiveObject) null);
         IBaseWorldInteractiveObject component = hitInfo.collider.GetComponent<IBaseWorldInteractiveObject>();
         if (component != null)
         {
@@ -247,8 +247,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
               return;
             }
             this.CanInteract = false;
-            // Types that are neither surface nor bucket clear the target without cancelling it and
-            // show a type-specific hint.
+            // Types that are neither surface nor bucket leave no target and show a type-specific
+            // hint.
             this._lineOfSightWorldInteractiveObject = (IBaseWorldInteractiveObject) null;
             this.ShowHint(true, this.GetHintMessageWhenCantInteract(interactiveType));
             return;

@@ -140,7 +140,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                     // restarting it.
                     if (hitInfo.collider.gameObject == _lineOfSightGameObject)
                         return;
-                    _lineOfSightGameObject = hitInfo.collider.gameObject;
+                    // A new object in sight lets the old target go, and stops its sound before
+                    // the new one is named.
+                    SetInteractiveObject(hitInfo.collider.gameObject, null);
                     var worldInteractive = hitInfo.collider.GetComponent<IBaseWorldInteractiveObject>();
                     if (worldInteractive != null)
                     {
@@ -197,8 +199,6 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                                             }
                                             else
                                             {
-                                                // The previous target is not cleared here, unlike
-                                                // the sibling branches.
                                                 CanInteract = false;
                                                 hint = "ui-hint_cant_apply_here";
                                             }

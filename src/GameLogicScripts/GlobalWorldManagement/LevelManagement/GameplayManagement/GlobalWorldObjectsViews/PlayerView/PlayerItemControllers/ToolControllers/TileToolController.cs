@@ -140,7 +140,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                 {
                     if (hitInfo.collider.gameObject == _lineOfSightGameObject)
                         return;
-                    _lineOfSightGameObject = hitInfo.collider.gameObject;
+                    // A new object in sight lets the old target go.
+                    SetInteractiveObject(hitInfo.collider.gameObject, null);
                     // Reset so a non-tile target never shows as affordable.
                     IsEnoughMoney = false;
                     var worldInteractive = hitInfo.collider.GetComponent<IBaseWorldInteractiveObject>();

@@ -152,7 +152,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                     return;
                 }
 
-                _lineOfSightGameObject = hit.collider.gameObject;
+                // A new object in sight lets the old target go.
+                SetInteractiveObject(hit.collider.gameObject, null);
                 IsEnoughMoney = false;
 
                 var interactiveObject = hit.collider.GetComponent<IBaseWorldInteractiveObject>();

@@ -14,6 +14,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
         [SerializeField]
         private UIWidget _fade;
 
+        private Tween _fadeTween;
+
         protected override void OnInitialize()
         {
             base.OnInitialize();
@@ -21,11 +23,15 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         protected override void OnWidgetEnable()
         {
-            DOTween.ToAlpha(() => _fade.color, value => _fade.color = value, 0.0f, 0.3f);
+            _fadeTween = DOTween.ToAlpha(() => _fade.color, value => _fade.color = value, 0.0f, 0.3f);
         }
 
+        /// <summary>
+        /// A fade still running is stopped first, so it cannot clear the reset widget.
+        /// </summary>
         protected override void OnWidgetDisable()
         {
+            _fadeTween.Kill();
             _fade.alpha = 1.0f;
         }
     }
