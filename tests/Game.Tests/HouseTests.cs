@@ -20,6 +20,7 @@ using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WallFurnitureItems;
 using GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagement.InteractiveObjects.WorldInteractive;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.RoomBuilder;
 using Object = UnityEngine.Object;
@@ -170,6 +171,20 @@ namespace Game.Tests
             Assert.Same(room, Assert.Single(Object.FindObjectsOfType<WallFurnitureItemPlacedController>()).ParentRoomController);
             Assert.Equal(80, PlaceFromHands<CeilingItemTemplateController>("ceiling_lamp_1", Grid(Height, 0.4f)));
             Assert.Same(room, Assert.Single(Object.FindObjectsOfType<CeilingItemPlacedController>()).ParentRoomController);
+            // Turned at once from a free spot to one beside the lamp, the template is never white there.
+            var lamp = Object.FindObjectOfType<CeilingItemPlacedController>().transform.position;
+            var inward = FloorBounds.center - lamp;
+            var beside = lamp + new Vector3(inward.x, 0, inward.z).normalized * 0.3f;
+            TakeInHands("ceiling_lamp_1");
+            var lampTemplate = AimAtFreeSpot<CeilingItemTemplateController>(Grid(Height, 0.4f).Where(p => Vector3.Distance(p, beside) > 1));
+            TurnAtOnce(Feet(beside), beside);
+            for (int frame = 0; frame < 6; frame++)
+            {
+                EngineHost.RunFrame();
+                if (Vector3.Distance(lampTemplate.transform.position, beside) < 0.1f)
+                    Assert.Equal(Color.red, TemplateColor(lampTemplate));
+            }
+            Assert.Equal(Color.red, TemplateColor(lampTemplate));
             Assert.Equal(40, PlaceFromHands<SurfacePlacingItemTemplateController>("vase_1", Grid(0, 0.3f)));
             // Taken again after a look over the floor, the template finds the room anew.
             AimAtFreeSpot<SurfacePlacingItemTemplateController>(Grid(0, 0.3f));
@@ -272,6 +287,30 @@ namespace Game.Tests
             _inHands = "painting_1";
             EngineHost.RunFrames(5);
             Assert.Equal(1f, Vector3.Dot(painting.up, Template<WallFurnitureItemTemplateController>().transform.up), 3);
+
+            // Moved onto a wall of another room, the item belongs to that room.
+            GameBoot.NewSaveFolder();
+            GameBoot.Start(0);
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                BuildRoom("living_room", new Vector3(0, 0, 1));
+                BuildRoom("study", new Vector3(5, 0, 1));
+            };
+            WaitForLevel();
+            HardCurrency.Instance.WriteMoney(5000, 0);
+            TakeInHands("painting_1");
+            IEnumerable<Vector3> Along(float x) => Enumerable.Range(0, 7).Select(i => new Vector3(x, 1.6f, 1.5f + i * 0.5f));
+            RoomBuilder.AimAtFreeSpot<WallFurnitureItemTemplateController>(new Vector3(2.8f, 0, 3), Along(4));
+            PressUse();
+            var moved = Object.FindObjectsOfType<WallFurnitureItemPlacedController>().Single();
+            Assert.Equal("living_room", moved.ParentRoomController.UniqueId);
+            TakeInHands(null);
+            LookAt(new Vector3(2.8f, 0, 3), moved.transform.position);
+            PressUse(45);
+            RoomBuilder.AimAtFreeSpot<WallFurnitureItemTemplateController>(new Vector3(6.2f, 0, 3), Along(5));
+            PressUse();
+            Assert.Equal("study", moved.ParentRoomController.UniqueId);
+            Assert.Contains("study", Gameplay.WallFurnitureItemsManager.GetSaveData());
         }
 
         [Fact]
@@ -348,6 +387,26 @@ namespace Game.Tests
             Assert.Equal(450, info.ItemsPrice);
             Assert.Equal(Price(info.TotalComfort), info.HousePrice);
             Assert.Equal(info.HousePrice + info.ItemsPrice, info.CurrentCost);
+
+            // A second chandelier or wall cabinet adds comfort too, if less than the first did.
+            float Comfort()
+            {
+                Location.PlayerRealtyController.UpdateHouseDataFromLevel();
+                return info.TotalComfort;
+            }
+            float[] AddedByTwo<T>(string item, IEnumerable<Vector3> points) where T : ToolBaseController
+            {
+                var before = Comfort();
+                PlaceFromHands<T>(item, points);
+                var one = Comfort();
+                PlaceFromHands<T>(item, points);
+                return new[] { one - before, Comfort() - one };
+            }
+            foreach (var added in new[] { AddedByTwo<CeilingItemTemplateController>("chandelier_1", Grid(Height, 0.4f)),
+                         AddedByTwo<WallFurnitureItemTemplateController>("wall_cabinet_1", WallPoints()) })
+            {
+                Assert.InRange(added[1], 0.5f, added[0] - 0.001f);
+            }
         }
     }
 }

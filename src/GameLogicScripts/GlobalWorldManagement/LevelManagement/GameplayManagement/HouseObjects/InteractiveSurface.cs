@@ -139,19 +139,19 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				// When several flags are set, paint wins over wallpaper, then tiles, then putty,
 				// because the checks run in that order.
 				case SurfaceState.WithHoles:
-					if (BitmaskHelper.IsSet(CurrentInteractionType, PaintRollerInteraction))
+					if (BitmaskHelper.IsSet(interactionType, PaintRollerInteraction))
 					{
 						return "ui-hint_to_paint";
 					}
-					if (BitmaskHelper.IsSet(CurrentInteractionType, WallpaperRollInteraction))
+					if (BitmaskHelper.IsSet(interactionType, WallpaperRollInteraction))
 					{
 						return "ui-hint_to_stick_wallpaper";
 					}
-					if (BitmaskHelper.IsSet(CurrentInteractionType, TileBrushInteraction))
+					if (BitmaskHelper.IsSet(interactionType, TileBrushInteraction))
 					{
 						return "ui-hint_put_the_tiles";
 					}
-					if (BitmaskHelper.IsSet(CurrentInteractionType, PuttyInteraction))
+					if (BitmaskHelper.IsSet(interactionType, PuttyInteraction))
 					{
 						return "ui-hint_to_putty";
 					}
@@ -162,15 +162,15 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 				case SurfaceState.Tile:
 				case SurfaceState.Laminat:
 				case SurfaceState.Carpet:
-					if (BitmaskHelper.IsSet(CurrentInteractionType, PaintRollerInteraction))
+					if (BitmaskHelper.IsSet(interactionType, PaintRollerInteraction))
 					{
 						return "ui-hint_to_paint";
 					}
-					if (BitmaskHelper.IsSet(CurrentInteractionType, WallpaperRollInteraction))
+					if (BitmaskHelper.IsSet(interactionType, WallpaperRollInteraction))
 					{
 						return "ui-hint_to_stick_wallpaper";
 					}
-					if (BitmaskHelper.IsSet(CurrentInteractionType, TileBrushInteraction))
+					if (BitmaskHelper.IsSet(interactionType, TileBrushInteraction))
 					{
 						return "ui-hint_put_the_tiles";
 					}

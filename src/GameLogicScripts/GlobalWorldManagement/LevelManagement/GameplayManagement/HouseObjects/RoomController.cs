@@ -589,7 +589,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             var requiredArea = Mathf.CeilToInt(1.5f / cellsGrid.Step);
             var garbageAreas = cellsGrid.FindArea(requiredArea, requiredArea);
 
-            // The grid is not re-baked between heaps, so several heaps can pick the same area.
+            // The grid is re-baked after each heap, so the next one looks for a free area anew.
             for (var i = 0; i < garbageCount; ++i)
             {
                 if (garbageAreas.Count > 0)
@@ -610,6 +610,9 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
                     var garbage = garbageHeap.GetComponent<GarbageInteractive>();
                     garbage.Initialize("GarbageHeapPrefab", UniqueId);
                     _allGarbages.Add(garbage);
+
+                    cellsGrid = tileSurfaceBaker.BakeTiles(-3077);
+                    garbageAreas = cellsGrid.FindArea(requiredArea, requiredArea);
                 }
             }
         }

@@ -141,6 +141,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
                     if (_currentCeilingController != null)
                     {
+                        // The box is checked where the template now stands.
+                        CachedTransform.position = pos;
                         canPlace = CheckByBounds();
                     }
                     else

@@ -100,10 +100,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (KeyValuePair<ItemBase, int> keyValuePair in dictionary)
             {
-                // Copies are clamped to 1 to 10 and mapped onto 0 to 1. One copy gives 0 and ten
-                // or more give 1, so copies beyond ten add nothing more.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(keyValuePair.Value, 1, 10) - 1) / 9f)
-                                      * keyValuePair.Key.BaseProperties.ComfortCoefficient;
+                // Each copy adds comfort at a weight read at its number, clamped to 1 to 10 and
+                // mapped onto 0 to 1: the first copy adds in full, the tenth and later ones half.
+                for (int copy = 1; copy <= keyValuePair.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / 9f)
+                                          * keyValuePair.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 

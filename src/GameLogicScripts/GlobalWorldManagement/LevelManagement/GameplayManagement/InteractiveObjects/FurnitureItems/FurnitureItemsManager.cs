@@ -61,8 +61,8 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
         public void GetItemsComfortCoefficientAndTotalCost(ref float comfortCoefficient, ref int totalCost)
         {
-            // Cost counts every copy, while comfort is computed once per distinct item from its
-            // copy count.
+            // Cost counts every copy at its price, comfort every copy at a weight that falls with
+            // its number among the copies of its item.
             var itemCounts = new Dictionary<ItemBase, int>();
             foreach (FurnitureItemPlacedController controller in _placedItems)
             {
@@ -79,9 +79,12 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (KeyValuePair<ItemBase, int> pair in itemCounts)
             {
-                // The count is clamped to 1..10 and mapped to 0..1, e.g. 1 copy gives 0, 4 copies
-                // give 0.333 and 10 or more give 1. Copies beyond 10 add nothing further.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(pair.Value, 1, 10) - 1) / (10f - 1f)) * pair.Key.BaseProperties.ComfortCoefficient;
+                // A copy's number is clamped to 1..10 and mapped to 0..1, e.g. the 1st copy reads
+                // 0, the 4th 0.333 and the 10th or later 1, where each copy adds half.
+                for (int copy = 1; copy <= pair.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / (10f - 1f)) * pair.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 

@@ -83,10 +83,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (KeyValuePair<ItemBase, int> itemBaseCount in itemBaseCounts)
             {
-                // The count per item type is limited to 1..10 and mapped to 0..1, e.g. 1 copy
-                // gives 0 and 10 copies give 1; the result scales that type's comfort coefficient.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(itemBaseCount.Value, 1, 10) - 1) / 9f)
-                                      *itemBaseCount.Key.BaseProperties.ComfortCoefficient;
+                // Each copy's number among its type is limited to 1..10 and mapped to 0..1, e.g.
+                // the 1st copy reads 0 and the 10th 1; the result scales that copy's comfort.
+                for (int copy = 1; copy <= itemBaseCount.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / 9f)
+                                          *itemBaseCount.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 

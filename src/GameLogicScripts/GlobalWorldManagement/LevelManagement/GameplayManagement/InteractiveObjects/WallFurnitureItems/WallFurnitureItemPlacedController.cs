@@ -130,8 +130,21 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             }
         }
 
-        public void PlaceAt(Vector3 position, Vector3 eulerAngles)
+        /// <summary>
+        /// Moved onto a wall of another room, the item leaves its old room for that one, and both
+        /// rooms hear of it.
+        /// </summary>
+        public void PlaceAt(Vector3 position, Vector3 eulerAngles, RoomController parentRoomController)
         {
+            if (ParentRoomController != parentRoomController)
+            {
+                string oldRoomId = ParentRoomController != null ? ParentRoomController.UniqueId : string.Empty;
+                ParentRoomController = parentRoomController;
+                EventBus.Instance.Publish(Topic.HouseEvents, new BaseEventBusMessage(Topic.HouseEvents, "ItemRemoved", oldRoomId));
+                EventBus.Instance.Publish(Topic.HouseEvents, new BaseEventBusMessage(Topic.HouseEvents, "ItemPlacedInRoom",
+                    parentRoomController != null ? parentRoomController.UniqueId : string.Empty));
+            }
+
             _cachedTransform.position = position;
             _cachedTransform.eulerAngles = eulerAngles;
             // Moved is published before CancelMove restores the layer and color.

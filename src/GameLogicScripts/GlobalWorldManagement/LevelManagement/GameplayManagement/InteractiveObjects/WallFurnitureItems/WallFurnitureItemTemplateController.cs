@@ -163,7 +163,7 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             if (_wallFurnitureItemPlacedController != null)
             {
-                _wallFurnitureItemPlacedController.PlaceAt(CachedTransform.position, CachedTransform.eulerAngles);
+                _wallFurnitureItemPlacedController.PlaceAt(CachedTransform.position, CachedTransform.eulerAngles, _currentWallController.ParentRoom);
 
                 EventBus.Instance.Publish(
                     Topic.InventoryEvents,

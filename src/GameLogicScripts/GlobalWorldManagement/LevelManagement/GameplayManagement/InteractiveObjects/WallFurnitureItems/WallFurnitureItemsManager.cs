@@ -94,9 +94,13 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
 
             foreach (var item in itemCounter)
             {
-                // Copies are counted per item type, clamped to 1..10 and mapped to 0..1. Example:
-                // 4 copies give (4 - 1) / 9 = 0.333; 12 copies count as 10, giving 1.
-                comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(item.Value, 1, 10) - 1) / 9f) * (float)item.Key.BaseProperties.ComfortCoefficient;
+                // Each copy of an item type adds comfort at a weight read at its number, clamped
+                // to 1..10 and mapped to 0..1. Example: the 4th copy reads (4 - 1) / 9 = 0.333; the
+                // 12th reads as the 10th, 1.
+                for (int copy = 1; copy <= item.Value; copy++)
+                {
+                    comfortCoefficient += _evaluator.Evaluate((Mathf.Clamp(copy, 1, 10) - 1) / 9f) * (float)item.Key.BaseProperties.ComfortCoefficient;
+                }
             }
         }
 

@@ -131,6 +131,14 @@ namespace GameLogicScripts.GlobalWorldManagement.LevelManagement.GameplayManagem
             return percent;
         }
 
+        /// <summary>
+        /// The spot's own material copy goes with it.
+        /// </summary>
+        private void OnDestroy()
+        {
+            Destroy(_targetMaterial);
+        }
+
         private void DoFade(float percent)
         {
         }
